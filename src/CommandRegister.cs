@@ -1,0 +1,10 @@
+public class CommandRegister
+{
+	public static void Register()
+	{
+	}
+}
+public class Destination
+{
+	public const short SERVER = 2;
+}

@@ -1,0 +1,14 @@
+using System;
+using LuaInterface;
+using UnityEngine;
+
+namespace GameFrameWork
+{
+    /// <summary>
+    /// Named closed type so Unity can serialize the generic dictionary.
+    /// </summary>
+    [Serializable]
+    public class DictionaryKStringVFloat : SerializableDictionary<string, float>
+    {
+    }
+}

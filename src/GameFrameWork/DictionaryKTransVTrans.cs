@@ -1,0 +1,15 @@
+using System;
+using LuaInterface;
+using UnityEngine;
+
+namespace GameFrameWork
+{
+    /// <summary>
+    /// Named closed type so Unity can serialize the generic dictionary.
+    /// </summary>
+    [Serializable]
+    public class DictionaryKTransVTrans : SerializableDictionary<Transform, Transform>
+    {
+
+    }
+}

@@ -172,7 +172,7 @@ public class GameManager
 
         WorldMapBaseQuad.configTable.Clear();
 
-        SocketConnection.instance.Disconnect();
+        SocketConnection.instance.Disconnect(false,true);
     }
 
     public void DllUpdateRestartGame()

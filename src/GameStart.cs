@@ -115,7 +115,7 @@ public class GameStart : MonoBehaviour {
 		}
 		GameObject imageObj = Resources.Load<GameObject>("UI/GameStart/GameStartContent");
 		GameObject instance = Instantiate(imageObj) as GameObject;
-		WinsManager.instance.RealyOpenWin(instance, "UI/GameStart/GameStartContent.prefab", LayerManager.instance.MENU);
+		WinsManager.instance.RealyOpenWin(instance, "UI/GameStart/GameStartContent.prefab", LayerManager.instance.MENU, null);
 	}
 
 	private void OnInitStartGameProgress(object pSelf, string type, params object[] parms) {
@@ -348,14 +348,14 @@ public class GameStart : MonoBehaviour {
 		GameCommandBase.Destroy();
 		AppFrame.instance.InitGame();
 		SocketConnection.instance.ClearEvent ();
-		SocketConnection.instance.Disconnect(false);
+		SocketConnection.instance.Disconnect(false,true);
 	}
 
 	void OnApplicationQuit() {
 		BigDataManager.instance.StopThread();
 		GameManager.instance.RestartGame();
 		SocketConnection.instance.ClearEvent ();
-		SocketConnection.instance.Disconnect(false);
+		SocketConnection.instance.Disconnect(false,true);
 		EventManager.instance.SendEvent("APPLICATION_QUIT");
 		ObbHttpManager.instance.StopObb();
 	}

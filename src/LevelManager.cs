@@ -115,12 +115,10 @@ public class LevelManager
         else
         {
             _isSceneChange = true;
-            // Length >= 0 holds for any non-null array, so an empty array still goes through
-            // LoadAssets.
-            if ((null != commonAssetPaths) && (commonAssetPaths.Length >= 0))
+            if ((null != commonAssetPaths) && (commonAssetPaths.Length > 0))
             {
                 _curCommonAssetPaths = commonAssetPaths;
-                AssetManager.LoadAssets(_curCommonAssetPaths, SceneCommonAssetComplete, null);
+                AssetManager.LoadAssets(_curCommonAssetPaths, SceneCommonAssetComplete, null, null);
             }
             else
             {

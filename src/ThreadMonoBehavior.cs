@@ -50,11 +50,9 @@ public class ThreadMonoBehavior : MonoBehaviour
 
         if (_thread != null)
         {
-            Thread curThread = _thread;
-            // The field is cleared before aborting, so a later SetUpdateFun starts a fresh thread.
+            // The field is cleared and the loop flag is off, so the worker's loop returns and a
+            // later SetUpdateFun starts a fresh thread.
             _thread = null;
-
-            curThread.Abort();
         }
     }
 
@@ -77,7 +75,7 @@ public class ThreadMonoBehavior : MonoBehaviour
     /// </summary>
     private static void ThreadExecuteUpdate()
     {
-        while (_isThreadRun)
+        while (_isThreadRun && _thread == Thread.CurrentThread)
         {
             if (_updateList.Count > 0)
             {
@@ -115,8 +113,7 @@ public class ThreadMonoBehavior : MonoBehaviour
                 }
                 else
                 {
-                    // Nothing is enabled, so this clears the queue, ends the loop and aborts this
-                    // same thread.
+                    // Nothing is enabled, so this clears the queue and ends the loop.
                     DestroyThread();
                 }
             }

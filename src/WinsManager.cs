@@ -1194,9 +1194,9 @@ public class WinsManager {
             System.Object data = _nextFrameOpen.openData;
             Action<Windows> back = _nextFrameOpen.back;
             System.Object openParam = _nextFrameOpen.openParam;
-            string prefab = _nextFrameOpen.prefab;
+            string openPrefab = _nextFrameOpen.prefab;
             _nextFrameOpen = null;
-            instance.RealyOpenWin(prefab, layerType, data, back, openParam);
+            instance.RealyOpenWin(openPrefab, layerType, data, back, openParam);
             return;
         }
         

@@ -20,7 +20,7 @@ public class PredefineUtil
     }
 
     /*平台*/
-    public enum ReleaseType { WIN, ANDROID, IPHONE, NULL };
+    public enum ReleaseType { WIN, ANDROID, IPHONE, NULL, WEB };
 
 
     public static bool IS_RELEASE

@@ -1,0 +1,382 @@
+// Stand-in for Unity's Mesh, MeshFilter, Renderer, MeshRenderer and SkinnedMeshRenderer (engine not rebuilt): mesh data and bounds are real, nothing is drawn.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Rendering;
+
+namespace UnityEngine.Rendering
+{
+	public enum ShadowCastingMode
+	{
+		Off,
+		On,
+		TwoSided,
+		ShadowsOnly
+	}
+
+	public enum LightProbeUsage
+	{
+		Off,
+		BlendProbes,
+		UseProxyVolume,
+		CustomProvided = 4
+	}
+
+	public enum ReflectionProbeUsage
+	{
+		Off,
+		BlendProbes,
+		BlendProbesAndSkybox,
+		Simple
+	}
+}
+
+namespace UnityEngine
+{
+	public class Mesh : Object
+	{
+		Vector3[] _vertices = new Vector3[0];
+		Vector3[] _normals = new Vector3[0];
+		Vector4[] _tangents = new Vector4[0];
+		Vector2[] _uv = new Vector2[0];
+		Vector2[] _uv2 = new Vector2[0];
+		Color[] _colors = new Color[0];
+		int[] _triangles = new int[0];
+
+		public Mesh()
+		{
+		}
+
+		internal Mesh(Mesh src)
+		{
+			name = src.name;
+			CopyFrom(src);
+		}
+
+		internal void CopyFrom(Mesh src)
+		{
+			_vertices = Copy(src._vertices);
+			_normals = Copy(src._normals);
+			_tangents = Copy(src._tangents);
+			_uv = Copy(src._uv);
+			_uv2 = Copy(src._uv2);
+			_colors = Copy(src._colors);
+			_triangles = Copy(src._triangles);
+			bounds = src.bounds;
+		}
+
+		static T[] Copy<T>(T[] a)
+		{
+			return a == null ? new T[0] : (T[])a.Clone();
+		}
+
+		public Bounds bounds { get; set; }
+
+		public int vertexCount
+		{
+			get { return _vertices.Length; }
+		}
+
+		public int subMeshCount
+		{
+			get { return 1; }
+			set { }
+		}
+
+		public Vector3[] vertices
+		{
+			get { return Copy(_vertices); }
+			set { _vertices = Copy(value); RecalculateBounds(); }
+		}
+
+		public Vector3[] normals
+		{
+			get { return Copy(_normals); }
+			set { _normals = Copy(value); }
+		}
+
+		public Vector4[] tangents
+		{
+			get { return Copy(_tangents); }
+			set { _tangents = Copy(value); }
+		}
+
+		public Vector2[] uv
+		{
+			get { return Copy(_uv); }
+			set { _uv = Copy(value); }
+		}
+
+		public Vector2[] uv2
+		{
+			get { return Copy(_uv2); }
+			set { _uv2 = Copy(value); }
+		}
+
+		public Color[] colors
+		{
+			get { return Copy(_colors); }
+			set { _colors = Copy(value); }
+		}
+
+		public Color32[] colors32
+		{
+			get { return Array.ConvertAll(_colors, c => (Color32)c); }
+			set { _colors = value == null ? new Color[0] : Array.ConvertAll(value, c => (Color)c); }
+		}
+
+		public int[] triangles
+		{
+			get { return Copy(_triangles); }
+			set { _triangles = Copy(value); RecalculateBounds(); }
+		}
+
+		public int[] GetTriangles(int submesh)
+		{
+			return triangles;
+		}
+
+		public void SetTriangles(int[] triangles, int submesh)
+		{
+			this.triangles = triangles;
+		}
+
+		public void SetTriangles(List<int> triangles, int submesh)
+		{
+			this.triangles = triangles.ToArray();
+		}
+
+		public void SetVertices(List<Vector3> inVertices)
+		{
+			vertices = inVertices.ToArray();
+		}
+
+		public void SetUVs(int channel, List<Vector2> uvs)
+		{
+			if (channel == 0)
+			{
+				uv = uvs.ToArray();
+			}
+			else if (channel == 1)
+			{
+				uv2 = uvs.ToArray();
+			}
+		}
+
+		public void SetColors(List<Color> inColors)
+		{
+			colors = inColors.ToArray();
+		}
+
+		public void Clear()
+		{
+			Clear(true);
+		}
+
+		public void Clear(bool keepVertexLayout)
+		{
+			_vertices = new Vector3[0];
+			_normals = new Vector3[0];
+			_tangents = new Vector4[0];
+			_uv = new Vector2[0];
+			_uv2 = new Vector2[0];
+			_colors = new Color[0];
+			_triangles = new int[0];
+			bounds = new Bounds();
+		}
+
+		public void RecalculateBounds()
+		{
+			if (_vertices.Length == 0)
+			{
+				bounds = new Bounds();
+				return;
+			}
+			Vector3 min = _vertices[0], max = _vertices[0];
+			foreach (Vector3 v in _vertices)
+			{
+				min = Vector3.Min(min, v);
+				max = Vector3.Max(max, v);
+			}
+			var b = new Bounds();
+			b.SetMinMax(min, max);
+			bounds = b;
+		}
+
+		public void RecalculateNormals()
+		{
+			var n = new Vector3[_vertices.Length];
+			for (int i = 0; i + 2 < _triangles.Length; i += 3)
+			{
+				int a = _triangles[i], b = _triangles[i + 1], c = _triangles[i + 2];
+				Vector3 f = Vector3.Cross(_vertices[b] - _vertices[a], _vertices[c] - _vertices[a]);
+				n[a] += f;
+				n[b] += f;
+				n[c] += f;
+			}
+			for (int i = 0; i < n.Length; i++)
+			{
+				n[i] = n[i].normalized;
+			}
+			_normals = n;
+		}
+
+		public void MarkDynamic()
+		{
+		}
+
+		public void UploadMeshData(bool markNoLongerReadable)
+		{
+		}
+	}
+
+	public class MeshFilter : Component
+	{
+		[SerializeField] Mesh _sharedMesh;
+		bool instanced;
+
+		public Mesh sharedMesh
+		{
+			get { return _sharedMesh; }
+			set { _sharedMesh = value; instanced = false; }
+		}
+
+		// Like Unity: the first read gives this filter its own copy of the shared mesh (or a new empty mesh).
+		public Mesh mesh
+		{
+			get
+			{
+				if (!instanced || _sharedMesh == null)
+				{
+					_sharedMesh = _sharedMesh != null ? new Mesh(_sharedMesh) { name = _sharedMesh.name + " Instance" } : new Mesh();
+					instanced = true;
+				}
+				return _sharedMesh;
+			}
+			set
+			{
+				_sharedMesh = value;
+				instanced = true;
+			}
+		}
+	}
+
+	public class Renderer : Component
+	{
+		[SerializeField] bool _enabled = true;
+		[SerializeField] Material[] _materials = new Material[0];
+		[SerializeField] ShadowCastingMode _shadowCastingMode = ShadowCastingMode.On;
+		[SerializeField] bool _receiveShadows = true;
+		[SerializeField] LightProbeUsage _lightProbeUsage = LightProbeUsage.BlendProbes;
+		[SerializeField] ReflectionProbeUsage _reflectionProbeUsage = ReflectionProbeUsage.BlendProbes;
+		[SerializeField] int _lightmapIndex = -1;
+		[SerializeField] Vector4 _lightmapScaleOffset = new Vector4(1, 1, 0, 0);
+		[SerializeField] int _sortingOrder;
+		[SerializeField] string _sortingLayerName = "Default";
+		MaterialPropertyBlock block;
+		bool instanced;
+
+		public bool enabled { get { return _enabled; } set { _enabled = value; } }
+		public ShadowCastingMode shadowCastingMode { get { return _shadowCastingMode; } set { _shadowCastingMode = value; } }
+		public bool receiveShadows { get { return _receiveShadows; } set { _receiveShadows = value; } }
+		public LightProbeUsage lightProbeUsage { get { return _lightProbeUsage; } set { _lightProbeUsage = value; } }
+		public ReflectionProbeUsage reflectionProbeUsage { get { return _reflectionProbeUsage; } set { _reflectionProbeUsage = value; } }
+		public int lightmapIndex { get { return _lightmapIndex; } set { _lightmapIndex = value; } }
+		public Vector4 lightmapScaleOffset { get { return _lightmapScaleOffset; } set { _lightmapScaleOffset = value; } }
+		public int sortingOrder { get { return _sortingOrder; } set { _sortingOrder = value; } }
+		public string sortingLayerName { get { return _sortingLayerName; } set { _sortingLayerName = value; } }
+
+		// Nothing is drawn: an enabled renderer in an active hierarchy counts as visible.
+		public bool isVisible
+		{
+			get { return _enabled && gameObject.activeInHierarchy; }
+		}
+
+		public Material sharedMaterial
+		{
+			get { return _materials.Length > 0 ? _materials[0] : null; }
+			set
+			{
+				if (_materials.Length == 0)
+				{
+					_materials = new Material[1];
+				}
+				_materials[0] = value;
+			}
+		}
+
+		public Material[] sharedMaterials
+		{
+			get { return (Material[])_materials.Clone(); }
+			set { _materials = value == null ? new Material[0] : (Material[])value.Clone(); }
+		}
+
+		// Like Unity: the first read gives this renderer its own copies of its materials.
+		public Material[] materials
+		{
+			get
+			{
+				if (!instanced)
+				{
+					for (int i = 0; i < _materials.Length; i++)
+					{
+						if (_materials[i] != null)
+						{
+							_materials[i] = new Material(_materials[i]) { name = _materials[i].name + " (Instance)" };
+						}
+					}
+					instanced = true;
+				}
+				return (Material[])_materials.Clone();
+			}
+			set { sharedMaterials = value; instanced = true; }
+		}
+
+		public Material material
+		{
+			get
+			{
+				Material[] m = materials;
+				return m.Length > 0 ? m[0] : null;
+			}
+			set { sharedMaterial = value; instanced = true; }
+		}
+
+		public void SetPropertyBlock(MaterialPropertyBlock properties)
+		{
+			block = properties;
+		}
+
+		public void GetPropertyBlock(MaterialPropertyBlock dest)
+		{
+			dest.values = block != null ? new Dictionary<int, object>(block.values) : new Dictionary<int, object>();
+		}
+	}
+
+	public class MeshRenderer : Renderer
+	{
+	}
+
+	public class SkinnedMeshRenderer : Renderer
+	{
+		[SerializeField] Mesh _sharedMesh;
+		[SerializeField] Transform[] _bones = new Transform[0];
+		[SerializeField] Transform _rootBone;
+
+		public Mesh sharedMesh { get { return _sharedMesh; } set { _sharedMesh = value; } }
+		public Transform[] bones { get { return _bones; } set { _bones = value ?? new Transform[0]; } }
+		public Transform rootBone { get { return _rootBone; } set { _rootBone = value; } }
+
+		// No skinning is computed: the baked mesh is the shared mesh as it is.
+		public void BakeMesh(Mesh mesh)
+		{
+			if (_sharedMesh != null)
+			{
+				mesh.CopyFrom(_sharedMesh);
+			}
+			else
+			{
+				mesh.Clear();
+			}
+		}
+	}
+}

@@ -43,6 +43,17 @@ public static class NGUIMath
 		return from + (to - from) * SpringLerp(strength, deltaTime);
 	}
 
+	// A screen point in relativeTo's local space (through the UI root above it).
+	public static Vector3 ScreenToPixels(Vector2 pos, Transform relativeTo)
+	{
+		return relativeTo.InverseTransformPoint(UICamera.ScreenToWorld(pos, NGUITools.FindInParents<UIRoot>(relativeTo)));
+	}
+
+	public static Vector3 ScreenToParentPixels(Vector2 pos, Transform relativeTo)
+	{
+		return relativeTo.parent != null ? ScreenToPixels(pos, relativeTo.parent) : (Vector3)pos;
+	}
+
 	public static Bounds CalculateRelativeWidgetBounds(Transform trans)
 	{
 		return CalculateRelativeWidgetBounds(trans, trans);

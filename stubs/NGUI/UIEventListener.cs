@@ -8,7 +8,6 @@ public class UIEventListener : MonoBehaviour
 	public delegate void FloatDelegate(GameObject go, float delta);
 	public delegate void VectorDelegate(GameObject go, Vector2 delta);
 	public delegate void ObjectDelegate(GameObject go, GameObject obj);
-	public delegate void KeyCodeDelegate(GameObject go, KeyCode key);
 	public delegate void OwnerVoidDelegate(object owner, GameObject go);
 	public delegate void OwnerBoolDelegate(object owner, GameObject go, bool state);
 	public delegate void OwnerVectorDelegate(object owner, GameObject go, Vector2 delta);
@@ -20,7 +19,6 @@ public class UIEventListener : MonoBehaviour
 	[System.NonSerialized] public FloatDelegate onScroll;
 	[System.NonSerialized] public VectorDelegate onDrag;
 	[System.NonSerialized] public ObjectDelegate onDrop;
-	[System.NonSerialized] public KeyCodeDelegate onKey;
 	[System.NonSerialized] public OwnerVoidDelegate addClick;
 	[System.NonSerialized] public OwnerBoolDelegate addPress;
 	[System.NonSerialized] public OwnerVectorDelegate addDrag;
@@ -36,7 +34,6 @@ public class UIEventListener : MonoBehaviour
 	void OnDrag(Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); if (addDrag != null) addDrag(owner, gameObject, delta); }
 	void OnDragEnd() { if (onDragEnd != null) onDragEnd(gameObject); }
 	void OnDrop(GameObject go) { if (onDrop != null) onDrop(gameObject, go); }
-	void OnKey(KeyCode key) { if (onKey != null) onKey(gameObject, key); }
 	void OnTooltip(bool show) { if (onTooltip != null) onTooltip(gameObject, show); }
 
 	// The object's own listener (the one with no owner), added when missing.

@@ -61,7 +61,7 @@ public class UIPlayTween : MonoBehaviour
 		}
 		mActive = 0;
 		mForward = forward;
-		UITweener[] tweens = includeChildren ? go.GetComponentsInChildren<UITweener>() : go.GetComponents<UITweener>();
+		UITweener[] tweens = includeChildren ? go.GetComponentsInChildren<UITweener>(true) : go.GetComponents<UITweener>();
 		List<UITweener> group = new List<UITweener>();
 		foreach (UITweener tw in tweens)
 		{

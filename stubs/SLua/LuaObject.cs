@@ -153,7 +153,8 @@ namespace SLua
 				pushFunction(l, con);
 			else
 				L.PushNil();
-			L.PushString(st.pendingName ?? self.FullName);
+			string name = st.pendingName ?? self.FullName;
+			L.PushString(name);
 			if (L.PCall(5, 0, 0) != LuaStatus.OK)
 				throw new Exception(L.ToString(-1, false));
 			IntPtr table = L.ToPointer(-3);
@@ -163,7 +164,7 @@ namespace SLua
 			int sref = L.Ref(LuaRegistry.Index);
 			L.Pop(3);
 			st.pendingName = null;
-			st.register(self, parent, iref, sref, table);
+			st.register(self, parent, iref, sref, table, name);
 		}
 
 		public static void pushValue(IntPtr l, object o)
@@ -267,6 +268,7 @@ namespace SLua
 			if (t.IsByRef)
 				t = t.GetElementType();
 			var lt = L.Type(i);
+			Type tt;
 			if (lt <= LuaType.Nil)
 			{
 				if (t.IsValueType && Nullable.GetUnderlyingType(t) == null)
@@ -303,7 +305,7 @@ namespace SLua
 					if (t.IsEnum)
 						return Enum.Parse(t, L.ToString(i, false));
 					if (t == typeof(Type))
-						return findType(L.ToString(i, false));
+						return LuaState.get(L.Handle).luaNames.TryGetValue(L.ToString(i, false), out tt) ? tt : findType(L.ToString(i, false));
 					break;
 				case LuaType.Function:
 					if (t == typeof(LuaFunction))
@@ -312,7 +314,6 @@ namespace SLua
 						return LuaDelegation.make(L, i, t);
 					break;
 				case LuaType.Table:
-					Type tt;
 					if (t == typeof(LuaTable))
 						return toObject(L, i);
 					if (t.IsArray)

@@ -17,7 +17,7 @@ namespace SLua
 
 		// Registers t under luaName (default: its full name, nested types with '.'): public constructors (as
 		// __call), methods (overloads chosen by the Lua arguments; out/ref values returned after the result),
-		// properties, fields, events, delegate members ({"+=", f} / {"-=", f}), operators as metamethods; an enum
+		// properties, fields, indexers (as get_Item/set_Item), events, delegate members ({"+=", f} / {"-=", f}), operators as metamethods; an enum
 		// becomes a table of its values. Members of base types that are not registered yet are included, and the
 		// nearest registered base type becomes the parent.
 		public static void reflect(IntPtr l, Type t, string luaName = null)
@@ -73,7 +73,7 @@ namespace SLua
 				}
 				foreach (var m in b.GetMethods(F))
 				{
-					if (m.IsGenericMethodDefinition || m.IsSpecialName && !ops.ContainsKey(m.Name))
+					if (m.IsGenericMethodDefinition || m.IsSpecialName && !ops.ContainsKey(m.Name) && m.Name != "get_Item" && m.Name != "set_Item")
 						continue;
 					string key = (m.IsStatic ? "s:" : "i:") + m.Name;
 					List<MethodBase> list;

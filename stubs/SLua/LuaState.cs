@@ -79,6 +79,11 @@ function M.finish(T, S, I, ctor, name)
 end
 function M.get(t, k) return t[k] end
 function M.set(t, k, v) t[k] = v end
+print = function(...)
+	local t = table.pack(...)
+	for i = 1, t.n do t[i] = tostring(t[i]) end
+	C.log(table.concat(t, '\t'))
+end
 table.insert(package.searchers, 2, function(name)
 	local f, err = C.load(name)
 	if f then return f, name end
@@ -100,6 +105,7 @@ return M
 		internal readonly Dictionary<object, int> ids = new Dictionary<object, int>(ReferenceEqualityComparer.Instance);
 		internal readonly Dictionary<Type, TypeInfo> types = new Dictionary<Type, TypeInfo>();
 		internal readonly Dictionary<IntPtr, Type> typeTables = new Dictionary<IntPtr, Type>();
+		internal readonly Dictionary<string, Type> luaNames = new Dictionary<string, Type>();
 		internal readonly Dictionary<Type, int> metaCache = new Dictionary<Type, int>();
 		internal readonly Dictionary<(IntPtr, Type), WeakReference<Delegate>> delegates = new Dictionary<(IntPtr, Type), WeakReference<Delegate>>();
 		internal readonly ConcurrentQueue<int> freed = new ConcurrentQueue<int>();
@@ -132,6 +138,11 @@ return M
 			setRaw("str", l => LuaObject.ok(l, LuaObject.checkSelf(l).ToString()));
 			setRaw("eq", l => LuaObject.ok(l, Equals(LuaObject.toObject(K(l), 1), LuaObject.toObject(K(l), 2))));
 			setRaw("len", LuaObject.len);
+			setRaw("log", l =>
+			{
+				UnityEngine.Debug.Log(K(l).ToString(1, false));
+				return 0;
+			});
 			if (L.PCall(1, 1, 0) != LuaStatus.OK)
 				throw new Exception(L.ToString(-1, false));
 			helperRef = L.Ref(LuaRegistry.Index);
@@ -281,8 +292,9 @@ return M
 			return r;
 		}
 
-		internal void register(Type t, Type parent, int iref, int sref, IntPtr table)
+		internal void register(Type t, Type parent, int iref, int sref, IntPtr table, string name)
 		{
+			luaNames[name] = t;
 			types[t] = new TypeInfo { parent = parent ?? t.BaseType, iref = iref, sref = sref };
 			typeTables[table] = t;
 			metaCache.Clear();

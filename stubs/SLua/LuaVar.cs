@@ -25,6 +25,11 @@ namespace SLua
 
 		public void Dispose()
 		{
+			Dispose(true);
+		}
+
+		public void Dispose(bool disposeNow)
+		{
 			state.unref(valueref);
 			valueref = 0;
 			GC.SuppressFinalize(this);
@@ -153,9 +158,10 @@ namespace SLua
 		{
 			var L = lua;
 			int top = L.GetTop();
+			args = args ?? new object[] { null };
+			L.CheckStack(args.Length + 2);
 			L.RawGetInteger(LuaRegistry.Index, state.tbRef);
 			push(L);
-			args = args ?? new object[] { null };
 			foreach (var a in args)
 				LuaObject.push(L, a);
 			return state.pcall(top, args.Length);

@@ -44,7 +44,7 @@ namespace UnityEngine
 			return new AssetBundleCreateRequest(LoadFromMemory(binary));
 		}
 
-		public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles()
+		static AssetBundle[] LoadedBundles()
 		{
 			lock (loaded)
 			{
@@ -142,7 +142,7 @@ namespace UnityEngine
 			{
 				return AssetFiles.Pick(LoadEntry(key), type);
 			}
-			foreach (AssetBundle ab in GetAllLoadedAssetBundles())
+			foreach (AssetBundle ab in LoadedBundles())
 			{
 				if (ab != this && ab.Match(path) != null)
 				{
@@ -174,17 +174,17 @@ namespace UnityEngine
 
 		public AssetBundleRequest LoadAssetAsync(string name)
 		{
-			return new AssetBundleRequest(new[] { LoadAsset(name) });
+			return new AssetBundleRequest(LoadAsset(name));
 		}
 
 		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object
 		{
-			return new AssetBundleRequest(new Object[] { LoadAsset<T>(name) });
+			return new AssetBundleRequest(LoadAsset<T>(name));
 		}
 
 		public AssetBundleRequest LoadAssetAsync(string name, Type type)
 		{
-			return new AssetBundleRequest(new[] { LoadAsset(name, type) });
+			return new AssetBundleRequest(LoadAsset(name, type));
 		}
 
 		public Object[] LoadAllAssets()
@@ -275,21 +275,16 @@ namespace UnityEngine
 
 	public class AssetBundleRequest : AsyncOperation
 	{
-		readonly Object[] _all;
+		readonly Object _asset;
 
-		internal AssetBundleRequest(Object[] all)
+		internal AssetBundleRequest(Object asset)
 		{
-			_all = all;
+			_asset = asset;
 		}
 
 		public Object asset
 		{
-			get { return _all.Length > 0 ? _all[0] : null; }
-		}
-
-		public Object[] allAssets
-		{
-			get { return _all; }
+			get { return _asset; }
 		}
 
 		public override bool isDone

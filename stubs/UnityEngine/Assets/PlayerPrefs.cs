@@ -12,9 +12,10 @@ namespace UnityEngine
 		static Dictionary<string, object> values;
 		static string loadedFrom;
 
+		// Before the folders are set the values live in memory only.
 		static string FilePath
 		{
-			get { return Path.Combine(Application.persistentDataPath ?? ".", "PlayerPrefs.json"); }
+			get { return string.IsNullOrEmpty(Application.persistentDataPath) ? null : Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); }
 		}
 
 		// Reloads when the persistent folder changed (a test or the player set new folders).
@@ -27,7 +28,7 @@ namespace UnityEngine
 			}
 			values = new Dictionary<string, object>();
 			loadedFrom = file;
-			if (File.Exists(file))
+			if (file != null && File.Exists(file))
 			{
 				using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
 				{
@@ -148,7 +149,11 @@ namespace UnityEngine
 					m[kv.Key] = new Dictionary<string, object> { { "t", kv.Value is int ? "i" : kv.Value is float ? "f" : "s" }, { "v", kv.Value } };
 				}
 				string file = FilePath;
-				Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(file)));
+				if (file == null)
+				{
+					return;
+				}
+				Directory.CreateDirectory(Path.GetDirectoryName(file));
 				File.WriteAllText(file, JsonSerializer.Serialize(m));
 			}
 		}

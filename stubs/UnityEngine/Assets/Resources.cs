@@ -60,11 +60,6 @@ namespace UnityEngine
 			return new ResourceRequest(Load<T>(path));
 		}
 
-		public static ResourceRequest LoadAsync(string path, Type type)
-		{
-			return new ResourceRequest(Load(path, type));
-		}
-
 		// Loaded assets stay cached while alive, so nothing is unloaded here.
 		public static AsyncOperation UnloadUnusedAssets()
 		{

@@ -71,11 +71,6 @@ namespace UnityEngine
 			get { return _done && _bytes != null ? _bytes : new byte[0]; }
 		}
 
-		public int bytesDownloaded
-		{
-			get { return bytes.Length; }
-		}
-
 		public string text
 		{
 			get

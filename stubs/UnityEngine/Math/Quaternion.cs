@@ -98,7 +98,7 @@ namespace UnityEngine
 			{
 				d += 360f;
 			}
-			return d >= 360f ? 0f : d;
+			return d >= 360f || d == 0f ? 0f : d;
 		}
 
 		public static Quaternion Euler(float x, float y, float z)

@@ -105,11 +105,8 @@ namespace UnityEngine
 
 	public class Animation : Behaviour, IEnumerable
 	{
-		[SerializeField] AnimationClip _clip;
 		[SerializeField] List<AnimationClip> _clips = new List<AnimationClip>();
 		List<AnimationState> states;
-
-		public AnimationClip clip { get { return _clip; } set { _clip = value; } }
 
 		List<AnimationState> States
 		{
@@ -122,17 +119,12 @@ namespace UnityEngine
 					{
 						if (c != null)
 						{
-							AddState(c, c.name);
+							states.Add(new AnimationState { _clip = c, name = c.name, wrapMode = c.wrapMode });
 						}
 					}
 				}
 				return states;
 			}
-		}
-
-		void AddState(AnimationClip c, string name)
-		{
-			states.Add(new AnimationState { _clip = c, name = name, wrapMode = c.wrapMode });
 		}
 
 		public AnimationState this[string name]
@@ -150,16 +142,6 @@ namespace UnityEngine
 			return States.ToArray().GetEnumerator();
 		}
 
-		public bool Play()
-		{
-			return _clip != null && Play(_clip.name, PlayMode.StopSameLayer);
-		}
-
-		public bool Play(string animation)
-		{
-			return Play(animation, PlayMode.StopSameLayer);
-		}
-
 		public bool Play(string animation, PlayMode mode)
 		{
 			AnimationState s = this[animation];
@@ -175,16 +157,6 @@ namespace UnityEngine
 		public void Stop()
 		{
 			foreach (AnimationState s in States)
-			{
-				s.enabled = false;
-				s.time = 0f;
-			}
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState s = this[name];
-			if (s != null)
 			{
 				s.enabled = false;
 				s.time = 0f;

@@ -90,15 +90,23 @@ namespace UnityEngine
 			}
 		}
 
+		static Camera lastMain;
+
+		// The first enabled camera tagged MainCamera; the last answer is kept while it still qualifies.
 		public static Camera main
 		{
 			get
 			{
+				if (lastMain != null && lastMain.isActiveAndEnabled && lastMain.CompareTag("MainCamera"))
+				{
+					return lastMain;
+				}
+				lastMain = null;
 				foreach (Camera c in allCameras)
 				{
 					if (c.CompareTag("MainCamera"))
 					{
-						return c;
+						return lastMain = c;
 					}
 				}
 				return null;

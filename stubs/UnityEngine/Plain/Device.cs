@@ -1,4 +1,4 @@
-// Stand-in for Unity's Screen, SleepTimeout, SystemInfo, Handheld, Ping and AndroidJavaClass/Object (engine not rebuilt): values of a desktop with no Android device.
+// Stand-in for Unity's Screen, SleepTimeout, SystemInfo, Ping and AndroidJavaClass/Object (engine not rebuilt): values of a desktop with no Android device.
 using System;
 using System.Net;
 using System.Threading.Tasks;
@@ -21,8 +21,6 @@ namespace UnityEngine
 		// The driver (player or a test) may set the size; default 1280x720.
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 720;
-		public static float dpi { get; set; } = 96f;
-		public static bool fullScreen { get; set; }
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 		public static bool autorotateToLandscapeLeft { get; set; } = true;
@@ -34,7 +32,6 @@ namespace UnityEngine
 		{
 			Screen.width = width;
 			Screen.height = height;
-			fullScreen = fullscreen;
 		}
 	}
 
@@ -85,11 +82,6 @@ namespace UnityEngine
 			get { return Environment.MachineName; }
 		}
 
-		public static string deviceUniqueIdentifier
-		{
-			get { return "standin-" + Environment.MachineName; }
-		}
-
 		public static string graphicsDeviceName
 		{
 			get { return "Null Device"; }
@@ -98,18 +90,6 @@ namespace UnityEngine
 		public static string graphicsDeviceVersion
 		{
 			get { return "NULL 1.0 [1.0]"; }
-		}
-
-		public static int graphicsMemorySize
-		{
-			get { return 0; }
-		}
-	}
-
-	public static class Handheld
-	{
-		public static void Vibrate()
-		{
 		}
 	}
 
@@ -183,10 +163,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public void Set<T>(string fieldName, T val)
-		{
-		}
-
 		public void CallStatic(string methodName, params object[] args)
 		{
 		}
@@ -199,10 +175,6 @@ namespace UnityEngine
 		public T GetStatic<T>(string fieldName)
 		{
 			return default(T);
-		}
-
-		public void SetStatic<T>(string fieldName, T val)
-		{
 		}
 
 		public IntPtr GetRawObject()

@@ -54,15 +54,10 @@ namespace UnityEngine
 	public static class GUI
 	{
 		public static GUISkin skin { get; set; } = new GUISkin();
-		public static Color color { get; set; } = Color.white;
 
 		public static bool Button(Rect position, string text)
 		{
 			return false;
-		}
-
-		public static void Label(Rect position, string text)
-		{
 		}
 
 		public static void Label(Rect position, string text, GUIStyle style)

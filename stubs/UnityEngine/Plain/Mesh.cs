@@ -49,11 +49,6 @@ namespace UnityEngine
 		internal Mesh(Mesh src)
 		{
 			name = src.name;
-			CopyFrom(src);
-		}
-
-		internal void CopyFrom(Mesh src)
-		{
 			_vertices = Copy(src._vertices);
 			_normals = Copy(src._normals);
 			_tangents = Copy(src._tangents);
@@ -74,12 +69,6 @@ namespace UnityEngine
 		public int vertexCount
 		{
 			get { return _vertices.Length; }
-		}
-
-		public int subMeshCount
-		{
-			get { return 1; }
-			set { }
 		}
 
 		public Vector3[] vertices
@@ -118,53 +107,10 @@ namespace UnityEngine
 			set { _colors = Copy(value); }
 		}
 
-		public Color32[] colors32
-		{
-			get { return Array.ConvertAll(_colors, c => (Color32)c); }
-			set { _colors = value == null ? new Color[0] : Array.ConvertAll(value, c => (Color)c); }
-		}
-
 		public int[] triangles
 		{
 			get { return Copy(_triangles); }
 			set { _triangles = Copy(value); RecalculateBounds(); }
-		}
-
-		public int[] GetTriangles(int submesh)
-		{
-			return triangles;
-		}
-
-		public void SetTriangles(int[] triangles, int submesh)
-		{
-			this.triangles = triangles;
-		}
-
-		public void SetTriangles(List<int> triangles, int submesh)
-		{
-			this.triangles = triangles.ToArray();
-		}
-
-		public void SetVertices(List<Vector3> inVertices)
-		{
-			vertices = inVertices.ToArray();
-		}
-
-		public void SetUVs(int channel, List<Vector2> uvs)
-		{
-			if (channel == 0)
-			{
-				uv = uvs.ToArray();
-			}
-			else if (channel == 1)
-			{
-				uv2 = uvs.ToArray();
-			}
-		}
-
-		public void SetColors(List<Color> inColors)
-		{
-			colors = inColors.ToArray();
 		}
 
 		public void Clear()
@@ -202,31 +148,6 @@ namespace UnityEngine
 			bounds = b;
 		}
 
-		public void RecalculateNormals()
-		{
-			var n = new Vector3[_vertices.Length];
-			for (int i = 0; i + 2 < _triangles.Length; i += 3)
-			{
-				int a = _triangles[i], b = _triangles[i + 1], c = _triangles[i + 2];
-				Vector3 f = Vector3.Cross(_vertices[b] - _vertices[a], _vertices[c] - _vertices[a]);
-				n[a] += f;
-				n[b] += f;
-				n[c] += f;
-			}
-			for (int i = 0; i < n.Length; i++)
-			{
-				n[i] = n[i].normalized;
-			}
-			_normals = n;
-		}
-
-		public void MarkDynamic()
-		{
-		}
-
-		public void UploadMeshData(bool markNoLongerReadable)
-		{
-		}
 	}
 
 	public class MeshFilter : Component
@@ -271,8 +192,6 @@ namespace UnityEngine
 		[SerializeField] int _lightmapIndex = -1;
 		[SerializeField] Vector4 _lightmapScaleOffset = new Vector4(1, 1, 0, 0);
 		[SerializeField] int _sortingOrder;
-		[SerializeField] string _sortingLayerName = "Default";
-		MaterialPropertyBlock block;
 		bool instanced;
 
 		public bool enabled { get { return _enabled; } set { _enabled = value; } }
@@ -283,7 +202,6 @@ namespace UnityEngine
 		public int lightmapIndex { get { return _lightmapIndex; } set { _lightmapIndex = value; } }
 		public Vector4 lightmapScaleOffset { get { return _lightmapScaleOffset; } set { _lightmapScaleOffset = value; } }
 		public int sortingOrder { get { return _sortingOrder; } set { _sortingOrder = value; } }
-		public string sortingLayerName { get { return _sortingLayerName; } set { _sortingLayerName = value; } }
 
 		// Nothing is drawn: an enabled renderer in an active hierarchy counts as visible.
 		public bool isVisible
@@ -304,12 +222,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])_materials.Clone(); }
-			set { _materials = value == null ? new Material[0] : (Material[])value.Clone(); }
-		}
-
 		// Like Unity: the first read gives this renderer its own copies of its materials.
 		public Material[] materials
 		{
@@ -328,7 +240,7 @@ namespace UnityEngine
 				}
 				return (Material[])_materials.Clone();
 			}
-			set { sharedMaterials = value; instanced = true; }
+			set { _materials = value == null ? new Material[0] : (Material[])value.Clone(); instanced = true; }
 		}
 
 		public Material material
@@ -340,16 +252,6 @@ namespace UnityEngine
 			}
 			set { sharedMaterial = value; instanced = true; }
 		}
-
-		public void SetPropertyBlock(MaterialPropertyBlock properties)
-		{
-			block = properties;
-		}
-
-		public void GetPropertyBlock(MaterialPropertyBlock dest)
-		{
-			dest.values = block != null ? new Dictionary<int, object>(block.values) : new Dictionary<int, object>();
-		}
 	}
 
 	public class MeshRenderer : Renderer
@@ -360,22 +262,20 @@ namespace UnityEngine
 	{
 		[SerializeField] Mesh _sharedMesh;
 		[SerializeField] Transform[] _bones = new Transform[0];
-		[SerializeField] Transform _rootBone;
 
 		public Mesh sharedMesh { get { return _sharedMesh; } set { _sharedMesh = value; } }
 		public Transform[] bones { get { return _bones; } set { _bones = value ?? new Transform[0]; } }
-		public Transform rootBone { get { return _rootBone; } set { _rootBone = value; } }
 
 		// No skinning is computed: the baked mesh is the shared mesh as it is.
 		public void BakeMesh(Mesh mesh)
 		{
+			mesh.Clear();
 			if (_sharedMesh != null)
 			{
-				mesh.CopyFrom(_sharedMesh);
-			}
-			else
-			{
-				mesh.Clear();
+				mesh.vertices = _sharedMesh.vertices;
+				mesh.normals = _sharedMesh.normals;
+				mesh.uv = _sharedMesh.uv;
+				mesh.triangles = _sharedMesh.triangles;
 			}
 		}
 	}

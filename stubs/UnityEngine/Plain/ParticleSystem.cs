@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		[SerializeField] bool _loop = true;
 		[SerializeField] float _duration = 5f;
-		[SerializeField] bool _playOnAwake = true;
 		bool stopped;
 		float _time;
 
@@ -24,12 +23,6 @@ namespace UnityEngine
 				get { return ps._duration; }
 				set { ps._duration = value; }
 			}
-
-			public bool playOnAwake
-			{
-				get { return ps._playOnAwake; }
-				set { ps._playOnAwake = value; }
-			}
 		}
 
 		public MainModule main
@@ -37,45 +30,16 @@ namespace UnityEngine
 			get { return new MainModule { ps = this }; }
 		}
 
-		public float time
+		// Alive while not stopped and, when not looping, until its duration has been simulated.
+		public bool IsAlive(bool withChildren = true)
 		{
-			get { return _time; }
-			set { _time = value; }
-		}
-
-		public bool isPlaying
-		{
-			get { return !stopped && (_loop || _time < _duration); }
-		}
-
-		public bool isStopped
-		{
-			get { return !isPlaying; }
-		}
-
-		public bool IsAlive()
-		{
-			return IsAlive(true);
-		}
-
-		public bool IsAlive(bool withChildren)
-		{
-			return isPlaying;
+			return !stopped && (_loop || _time < _duration);
 		}
 
 		public void Simulate(float t, bool withChildren = true, bool restart = true)
 		{
 			_time = restart ? t : _time + t;
 			stopped = false;
-		}
-
-		public void Play(bool withChildren = true)
-		{
-			stopped = false;
-		}
-
-		public void Pause(bool withChildren = true)
-		{
 		}
 
 		public void Stop(bool withChildren = true)

@@ -12,11 +12,6 @@ namespace UnityEngine.Analytics
 
 	public static class Analytics
 	{
-		public static AnalyticsResult CustomEvent(string customEventName)
-		{
-			return AnalyticsResult.Ok;
-		}
-
 		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
 		{
 			return AnalyticsResult.Ok;
@@ -28,13 +23,7 @@ namespace UnityEngine.Profiling
 {
 	public static class Profiler
 	{
-		public static bool enabled { get; set; }
-
 		public static void BeginSample(string name)
-		{
-		}
-
-		public static void BeginSample(string name, Object targetObject)
 		{
 		}
 

@@ -10,24 +10,6 @@ namespace UnityEngine
 		Trilinear
 	}
 
-	public enum TextureWrapMode
-	{
-		Repeat,
-		Clamp,
-		Mirror,
-		MirrorOnce
-	}
-
-	public enum TextureFormat
-	{
-		Alpha8 = 1,
-		ARGB4444 = 2,
-		RGB24 = 3,
-		RGBA32 = 4,
-		ARGB32 = 5,
-		RGB565 = 7
-	}
-
 	public enum RenderTextureFormat
 	{
 		ARGB32 = 0,
@@ -54,8 +36,6 @@ namespace UnityEngine
 		}
 
 		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode { get; set; }
-		public int anisoLevel { get; set; } = 1;
 	}
 
 	public class Texture2D : Texture
@@ -65,13 +45,6 @@ namespace UnityEngine
 			this.width = width;
 			this.height = height;
 		}
-
-		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height)
-		{
-			format = textureFormat;
-		}
-
-		public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
 
 		// Size from a PNG or JPEG header; other data gives Unity's 8x8 "missing" size.
 		internal static Texture2D FromImageBytes(byte[] b, string name)
@@ -100,18 +73,6 @@ namespace UnityEngine
 			}
 			return new Texture2D(w, h) { name = name };
 		}
-
-		public bool LoadImage(byte[] data)
-		{
-			Texture2D t = FromImageBytes(data ?? new byte[0], name);
-			width = t.width;
-			height = t.height;
-			return data != null && data.Length > 0;
-		}
-
-		public void Apply()
-		{
-		}
 	}
 
 	public class RenderTexture : Texture
@@ -132,24 +93,13 @@ namespace UnityEngine
 
 		public int depth { get; set; }
 		public RenderTextureFormat format { get; set; }
-		public static RenderTexture active { get; set; }
-
-		public bool IsCreated()
-		{
-			return created;
-		}
-
-		bool created;
-
 		public bool Create()
 		{
-			created = true;
 			return true;
 		}
 
 		public void Release()
 		{
-			created = false;
 		}
 
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default)

@@ -56,7 +56,7 @@ public class WebServer : IDisposable
 
 	public WebServer(string root, string postFolder = null, X509Certificate2 ca = null)
 	{
-		this.root = Path.GetFullPath(root);
+		this.root = Path.TrimEndingDirectorySeparator(Path.GetFullPath(root)) + Path.DirectorySeparatorChar;
 		this.postFolder = postFolder;
 		this.ca = ca ?? CreateCa();
 	}
@@ -123,7 +123,7 @@ public class WebServer : IDisposable
 			X509Certificate2 cert = req.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(5));
 			if (pemPath != null)
 			{
-				Directory.CreateDirectory(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(pemPath)));
+				Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(pemPath)));
 				File.WriteAllText(pemPath, cert.ExportCertificatePem() + "\n");
 			}
 			return cert;
@@ -384,9 +384,9 @@ public class WebServer : IDisposable
 	string Find(Uri uri)
 	{
 		string rel = Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/');
-		foreach (string p in new[] { System.IO.Path.Combine(root, uri.Host, rel), System.IO.Path.Combine(root, rel) })
+		foreach (string p in new[] { Path.Combine(root, uri.Host, rel), Path.Combine(root, rel) })
 		{
-			string full = System.IO.Path.GetFullPath(p);
+			string full = Path.GetFullPath(p);
 			if (full.StartsWith(root, StringComparison.Ordinal) && File.Exists(full))
 			{
 				return full;
@@ -397,7 +397,7 @@ public class WebServer : IDisposable
 
 	static string Mime(string file)
 	{
-		switch (System.IO.Path.GetExtension(file).ToLowerInvariant())
+		switch (Path.GetExtension(file).ToLowerInvariant())
 		{
 			case ".json": return "application/json";
 			case ".txt": return "text/plain; charset=utf-8";
@@ -428,17 +428,17 @@ public class WebServer : IDisposable
 		int n = Interlocked.Increment(ref postCount);
 		if (postFolder != null)
 		{
-			p.Folder = System.IO.Path.Combine(postFolder, n.ToString("D4"));
-			Directory.CreateDirectory(System.IO.Path.Combine(p.Folder, "files"));
-			File.WriteAllBytes(System.IO.Path.Combine(p.Folder, "body"), body);
+			p.Folder = Path.Combine(postFolder, n.ToString("D4"));
+			Directory.CreateDirectory(Path.Combine(p.Folder, "files"));
+			File.WriteAllBytes(Path.Combine(p.Folder, "body"), body);
 			var files = new List<object>();
 			foreach (PostedFile f in p.Files)
 			{
-				string name = System.IO.Path.GetFileName(f.FileName);
-				File.WriteAllBytes(System.IO.Path.Combine(p.Folder, "files", name), f.Data);
+				string name = Path.GetFileName(f.FileName);
+				File.WriteAllBytes(Path.Combine(p.Folder, "files", name), f.Data);
 				files.Add(new { field = f.Field, fileName = f.FileName, contentType = f.ContentType, path = "files/" + name });
 			}
-			File.WriteAllText(System.IO.Path.Combine(p.Folder, "post.json"), JsonSerializer.Serialize(new
+			File.WriteAllText(Path.Combine(p.Folder, "post.json"), JsonSerializer.Serialize(new
 			{
 				method, url = p.Url, host = p.Host, path = p.Path, contentType = p.ContentType, headers, fields = p.Fields, files
 			}, new JsonSerializerOptions { WriteIndented = true }));
@@ -508,9 +508,9 @@ public class WebServer : IDisposable
 				outDir = args[i + 1];
 			}
 		}
-		outDir = System.IO.Path.GetFullPath(outDir);
-		string pem = System.IO.Path.Combine(outDir, "ca.pem");
-		var server = new WebServer(args[0], System.IO.Path.Combine(outDir, "posted"), CreateCa(pem)).Start(port);
+		outDir = Path.GetFullPath(outDir);
+		string pem = Path.Combine(outDir, "ca.pem");
+		var server = new WebServer(args[0], Path.Combine(outDir, "posted"), CreateCa(pem)).Start(port);
 		Console.WriteLine("[WebServer] listening on 127.0.0.1:" + server.Port + ", serving " + server.root + ", posts in " + server.postFolder);
 		Console.WriteLine("[WebServer] for the game: export HTTP_PROXY=" + server.ProxyUrl + " HTTPS_PROXY=" + server.ProxyUrl + " NO_PROXY= SSL_CERT_FILE=" + pem);
 		for (string line; (line = Console.ReadLine()) != "quit";)

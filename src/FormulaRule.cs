@@ -37,6 +37,8 @@ public class FormulaRule
     /// <param name="sender">Sender.</param>
     public void init(LuaFunction sender)
     {
+        FunctionParser.Instance.calleFun = sender;
+        FunctionParser.Instance._GetVariable -= fun;
         FunctionParser.Instance._GetVariable += fun;
     }
 

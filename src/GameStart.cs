@@ -336,6 +336,7 @@ public class GameStart : MonoBehaviour {
 
 	void FixedUpdate() {
 		if(LuaManager.mainFixUpdate != null) {
+			LuaManager.mainFixUpdate.call();
 		}
 	}
 

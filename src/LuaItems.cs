@@ -120,10 +120,10 @@ public class LuaItems : MonoBehaviour
         // Lua callbacks are cleared before OnDestroy is called, so nothing else fires into the
         // table while it is being disposed.
         if (_luaUpdateFun != null)
-            GameFrameWork.LuaManager.removeLuaUpdate.call(_luaUpdateFun, luaTable);
+            GameFrameWork.LuaManager.removeLuaUpdate.call(luaTable);
 
         if (_luaFixUpdateFun != null)
-            GameFrameWork.LuaManager.removeLuaFixedUpdate.call(_luaFixUpdateFun, luaTable);
+            GameFrameWork.LuaManager.removeLuaFixedUpdate.call(luaTable);
 
         _luaUpdateFun = null;
         _luaFixUpdateFun = null;

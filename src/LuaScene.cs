@@ -58,7 +58,7 @@ public class LuaScene : SceneBase
 		}
 		if (_luaFixUpdateFun != null)
 		{
-			GameFrameWork.LuaManager.addLuaUpdate.call(_luaFixUpdateFun, luatable);
+			GameFrameWork.LuaManager.addLuaFixedUpdate.call(_luaFixUpdateFun, luatable);
 		}
 
         SLua.LuaFunction fun = (SLua.LuaFunction)luatable["Init"];

@@ -225,13 +225,13 @@ public class LuaWindows : Windows
 			return;
 
 		base.AddEvent();
-		// Update and FixedUpdate are both registered through addLuaUpdate. Removal uses separate
-		// removeLuaUpdate and removeLuaFixedUpdate calls, each keyed only by the instance table.
+		// Update and FixedUpdate are registered through addLuaUpdate and addLuaFixedUpdate. Removal uses
+		// removeLuaUpdate and removeLuaFixedUpdate, each keyed only by the instance table.
 		if (_luaUpdateFun != null)
 			LuaManager.addLuaUpdate.call(_luaUpdateFun, _luaInstance);
 
         if (_luaFixUpdateFun != null)
-            LuaManager.addLuaUpdate.call(_luaFixUpdateFun, _luaInstance);
+            LuaManager.addLuaFixedUpdate.call(_luaFixUpdateFun, _luaInstance);
 
 		LuaItems[] arrs = (LuaItems[])GetComponentsInChildren<LuaItems>(true);
 

@@ -231,8 +231,9 @@ namespace GameFrameWork
 				}
 				string path = PersistentFileUtil.GetPersistentFilePath(task.targetPath);
 				Directory.CreateDirectory(Path.GetDirectoryName(path));
-				File.WriteAllBytes(path + ".tmp", bytes);
-				File.Move(path + ".tmp", path, true);
+				string tmpPath = path + "." + Thread.CurrentThread.ManagedThreadId + ".tmp";
+				File.WriteAllBytes(tmpPath, bytes);
+				File.Move(tmpPath, path, true);
 			}
 			catch (Exception e)
 			{

@@ -43,6 +43,7 @@ public static class Player
 				return 2;
 			}
 		}
+		Console.WriteLine("[player] " + Application.platform + ", data " + Path.GetFullPath(data) + ", persistent " + Path.GetFullPath(persistent));
 		Start(Path.GetFullPath(data), Path.GetFullPath(persistent));
 		int run = Run(frames);
 		Console.WriteLine("[player] " + run + " frames" + (EngineLoop.quitRequested ? ", Application.Quit" : string.Empty));
@@ -107,6 +108,10 @@ public static class Player
 	static void PrintEvent(object self, string type, params object[] args)
 	{
 		string line = "[Event] " + type + " " + string.Join(", ", args.Select(a => Convert.ToString(a, CultureInfo.InvariantCulture)));
+		if (type == "CHANGE_LANGUAGE")
+		{
+			line += XLocalizationManager.instance.GetCurrentLg();
+		}
 		string last;
 		if (!_lastPrinted.TryGetValue(type, out last) || last != line)
 		{

@@ -133,6 +133,7 @@ public class BigDataManager
        HttpWebRequest request = null;
 
         request = WebRequest.Create(url)as HttpWebRequest;
+        request.AllowWriteStreamBuffering = false;
        
        request.ProtocolVersion =System.Net.HttpVersion.Version10 ;
        request.Method = _methName;

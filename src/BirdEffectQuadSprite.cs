@@ -164,8 +164,8 @@ public class BirdEffectQuadSprite : WorldMapBaseQuad
             mf.mesh = m;
         }
 
-        // Triangles are set before vertices while the mesh is empty; the four-vertex arrays match
-        // indices 0 to 3.
+        // Vertices come first, so the triangles and colours match a four-vertex mesh.
+        m.vertices = vList;
         m.triangles = triList;
 
         cList[0] = color;
@@ -173,7 +173,6 @@ public class BirdEffectQuadSprite : WorldMapBaseQuad
         cList[2] = color;
         cList[3] = color;
         m.colors = cList;
-        m.vertices = vList;
         m.uv = uvList;
 
         mr = gameObject.GetComponent<MeshRenderer>();

@@ -139,6 +139,8 @@ public class DynamicBakeMesh : ThreadMonoBehavior
 			_curWrapMode = _motionWrapMode[_curMotionName];
 			// E.g. 30 frames * 0.033 = 0.99 s.
 			_curClipMaxPlayTime = _bakeMeshCache[_curPlayClipName].Count * bakeOneFrameTime;
+			// No frame of this clip shown yet: the next UpdateFrame sets its mesh even on the same index.
+			_curFrameIndex = -1;
 		}
 	}
 

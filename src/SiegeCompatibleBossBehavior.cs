@@ -12,8 +12,6 @@ public class SiegeCompatibleBossBehavior : SiegeCompatibleAnimatorBehavior
     private int _receiveLightShaderId;
 
     [System.NonSerialized]
-    public string hitShaderColorName = "_Color";
-    [System.NonSerialized]
     public string receiveLightShaderName = "_IsReceiveLight";
 
     [SerializeField]

@@ -326,11 +326,11 @@ namespace GameFrameWork
                 for (int i = 0; i < childList.Length; i++)
                 {
                     string text = childList[i];
-                    // Teardown stops at the first dependency that is no longer registered, and the
-                    // remaining dependencies are not released.
+                    // A dependency that is no longer registered is skipped; the rest are still
+                    // released.
                     if (!AssetManager.HasAB(text))
                     {
-                        return;
+                        continue;
                     }
                     ABAsset aBAsset = AssetManager.GetAB(text);
                     aBAsset.RemoveParent(_path);

@@ -35,7 +35,7 @@ namespace GameFrameWork
 				foreach (ResVO resVO in resList) {
 					_decompressList.Add (resVO.guidName, resVO);
 					// 将文件放在一个线程 解压
-					DecompressionAndWriteFileUtil.instance.AddDecompressFile (resVO, true, DecompressCallBack);
+					DecompressionAndWriteFileUtil.instance.AddDecompressFile (resVO, true, DecompressCallBack, (name, vo) => { if (_errorBack != null) _errorBack (new AsynErrorVO { msg = name }); });
 				}
 
 				if (_totalNum <= 0) {

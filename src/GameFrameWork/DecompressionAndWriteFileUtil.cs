@@ -61,14 +61,14 @@ namespace GameFrameWork
 		}
 
 		/// <summary>
-		/// 解压安装包内的文件，writeVersionNow：登记后保存版本文件。失败时也回调，调用方只计数
+		/// 解压安装包内的文件，writeVersionNow：登记后保存版本文件。失败时回调errorBack，没有时也回调completeBack，调用方只计数
 		/// </summary>
-		public void AddDecompressFile(ResVO resVO, bool writeVersionNow, Action<string, ResVO> completeBack)
+		public void AddDecompressFile(ResVO resVO, bool writeVersionNow, Action<string, ResVO> completeBack, Action<string, ResVO> errorBack = null)
 		{
 			WriteTask task = CreateResTask(resVO, null, false);
 			task.writeVersionNow = writeVersionNow;
 			task.completeBack = completeBack;
-			task.errorBack = completeBack;
+			task.errorBack = errorBack ?? completeBack;
 			AddTask(task);
 		}
 

@@ -54,6 +54,7 @@ namespace GameFrameWork
 									DecompressionAndWriteFileUtil.instance.AddDecompressFile (resVO, true, DecompressCallBack);
 								}
 							} else {
+								if (_errorBack != null) _errorBack (new AsynErrorVO ());
 								return;
 							}
 						}

@@ -30,6 +30,7 @@ namespace GameFrameWork
             if (string.IsNullOrEmpty(guidPath))
             {
                 LogManager.instance.LogWarning(pathName + "  == 找不到对应ab资源");
+                if (action != null) action(null, parm);
                 return;
             }
             // Assumes a ResVO exists for any path that has a GUID; otherwise realPath throws.

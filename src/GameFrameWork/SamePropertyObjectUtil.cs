@@ -605,11 +605,12 @@ namespace GameFrameWork
                     }
                     else
                     {
-                        // For a non-generic list a new slot gets a Hashtable. Otherwise it gets an
-                        // instance built by the element type's parameterless constructor.
+                        // For a non-generic list a new slot gets a Hashtable (an ArrayList for an
+                        // array). Otherwise it gets an instance built by the element type's
+                        // parameterless constructor.
                         if (subType == null)
                         {
-                            targetItem = new Hashtable();
+                            targetItem = value.AsArray != null ? new ArrayList() : new Hashtable();
                         }
                         else
                         {

@@ -195,10 +195,13 @@ namespace UnityEngine
 			{
 				n = RuntimeHelpers.GetUninitializedObject(t);
 			}
+			// Like Unity's Instantiate: the source is serialized and the copy deserialized (SerializableDictionary's lists).
+			(v as ISerializationCallbackReceiver)?.OnBeforeSerialize();
 			foreach (FieldInfo f in Fields(t))
 			{
 				f.SetValue(n, Copy(f.GetValue(v), f.FieldType, map, depth + 1));
 			}
+			(n as ISerializationCallbackReceiver)?.OnAfterDeserialize();
 			return n;
 		}
 	}

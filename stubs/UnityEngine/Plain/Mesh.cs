@@ -104,13 +104,31 @@ namespace UnityEngine
 		public Color[] colors
 		{
 			get { return Copy(_colors); }
-			set { _colors = Copy(value); }
+			set
+			{
+				// Like Unity: a colour array of another length than the vertices is refused.
+				if (value != null && value.Length != 0 && value.Length != _vertices.Length)
+				{
+					Debug.LogError("Mesh.colors is out of bounds. The supplied array needs to be the same size as the Mesh.vertices array.");
+					return;
+				}
+				_colors = Copy(value);
+			}
 		}
 
 		public int[] triangles
 		{
 			get { return Copy(_triangles); }
-			set { _triangles = Copy(value); RecalculateBounds(); }
+			set
+			{
+				// Like Unity: indices past the vertices are refused and the old triangles stay.
+				if (value != null && Array.Exists(value, i => i < 0 || i >= _vertices.Length))
+				{
+					Debug.LogError("Failed setting triangles. Some indices are referencing out of bounds vertices. IndexCount: " + value.Length + ", VertexCount: " + _vertices.Length);
+					return;
+				}
+				_triangles = Copy(value); RecalculateBounds();
+			}
 		}
 
 		public void Clear()

@@ -50,10 +50,11 @@ public static class Player
 		return 0;
 	}
 
-	// The folders and the start scene; a reload of the start scene (GameManager.RestartGame) builds it again
+	// The folders and the start scene; a reload of the start scene (GameManager.RestartGame) builds it again.
+	// On this platform (Linux) StreamingFileUtil reads the shipped files from <data>/config.
 	public static void Start(string dataPath, string persistentPath)
 	{
-		EngineLoop.SetFolders(dataPath, Path.Combine(dataPath, "StreamingAssets"), persistentPath);
+		EngineLoop.SetFolders(dataPath, Path.Combine(dataPath, "config"), persistentPath);
 		EngineLoop.Reset(START_SCENE);
 		EngineLoop.sceneBuilder = name =>
 		{

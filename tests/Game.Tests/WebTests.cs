@@ -26,7 +26,7 @@ namespace Game.Tests
 	/// HttpWebRequest and the engine's WWW send every request through one proxy: a test's stand-in web server while
 	/// a Web is open, else a closed port on this machine, so no request of any test leaves it. Loopback addresses
 	/// bypass the proxy, so tests that talk to 127.0.0.1 themselves are not disturbed. https trusts only the
-	/// stand-in's CA. Opening a Web also puts back the upload addresses of src that other tests may blank.
+	/// stand-in's CA. While a Web is open, the upload addresses are those of src (other tests may blank them).
 	/// </summary>
 	public sealed class Web : IDisposable
 	{
@@ -53,6 +53,7 @@ namespace Game.Tests
 
 		public readonly WebServer server;
 		readonly string root;
+		readonly string[] urls = { LogUpLoadManager.instance.infoUrl, LogUpLoadManager.instance.logUrl };
 
 		public Web(string dir)
 		{
@@ -88,6 +89,8 @@ namespace Game.Tests
 		{
 			proxy.Address = new Uri(NOWHERE);
 			server.Dispose();
+			LogUpLoadManager.instance.infoUrl = urls[0];
+			LogUpLoadManager.instance.logUrl = urls[1];
 		}
 	}
 

@@ -15,6 +15,7 @@ namespace Game.Tests
 		// TimeUtil.unscaledTime keeps rising across tests, as it does across a game restart, so a freeze
 		// left in WinsManager by an earlier test is already over.
 		private static float _timeBase;
+		private static readonly List<KeyValuePair<string, EventData>> _handlers = new List<KeyValuePair<string, EventData>>();
 
 		/// <summary>Does per frame what GameStart.Update does for the windows and the asset loads.</summary>
 		public class Pump : MonoBehaviour
@@ -30,8 +31,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A new world with "UI Root" and its Layer_* objects (LayerManager.init), events and windows of
-		/// earlier tests cleared, and the bundles: key = asset path under Assets/ResourcesData, value = its
+		/// A new world with "UI Root" and its Layer_* objects (LayerManager.init), the handlers and windows of
+		/// earlier tests removed, and the bundles: key = asset path under Assets/ResourcesData, value = its
 		/// text. Each top folder of the keys is one bundle, shipped uncompressed.
 		/// </summary>
 		public static GameObject Make(Dictionary<string, string> assets)
@@ -41,7 +42,11 @@ namespace Game.Tests
 			string root = Engine.NewWorld();
 			_timeBase = TimeUtil.unscaledTime + 1;
 			TimeUtil.unscaledTime = _timeBase;
-			EventManager.instance.Init();
+			foreach (KeyValuePair<string, EventData> handler in _handlers)
+			{
+				EventManager.instance.DelHandler(handler.Key, handler.Value);
+			}
+			_handlers.Clear();
 			Input.ResetAll();
 			string data = Path.Combine(root, "Data");
 			// The stand-in's player platform reads shipped files from <dataPath>/config.
@@ -109,13 +114,19 @@ namespace Game.Tests
 				"\"children\":[{\"name\":\"Panel\",\"components\":[{\"type\":\"UIPanel\",\"fields\":{\"depth\":2}}]}]}";
 		}
 
+		/// <summary>Adds an event handler that the next Make removes.</summary>
+		public static void On(string type, EventManager.EventHandler handler)
+		{
+			_handlers.Add(new KeyValuePair<string, EventData>(type, EventManager.instance.AddHandler(type, handler)));
+		}
+
 		/// <summary>Records "EVENT prefab" for the window events WinsManager sends.</summary>
 		public static List<string> RecordWindowEvents()
 		{
 			List<string> events = new List<string>();
 			foreach (string type in new[] { "WINDOW_LIFE_READY_OPEN", "WINDOW_OPEN", "WINDOW_HIDE", "WINDOW_SHOW", "WINDOW_LIEF_READY_CLOSE", "WINDOW_CLOSE" })
 			{
-				EventManager.instance.AddHandler(type, (self, eventType, args) => events.Add(eventType + " " + args[0]));
+				On(type, (self, eventType, args) => events.Add(eventType + " " + args[0]));
 			}
 			return events;
 		}
@@ -254,7 +265,7 @@ namespace Game.Tests
 			Dictionary<string, float> at = new Dictionary<string, float>();
 			foreach (string type in new[] { "WINDOW_LIEF_READY_CLOSE", "WINDOW_CLOSE" })
 			{
-				EventManager.instance.AddHandler(type, (self, eventType, args) => at[eventType] = TimeUtil.unscaledTime);
+				TuiWorld.On(type, (self, eventType, args) => at[eventType] = TimeUtil.unscaledTime);
 			}
 			Windows win = new GameObject("Full").AddComponent<Windows>();
 			win.openForzen = 1;

@@ -168,6 +168,7 @@ return { NewArray = function() return setmetatable({}, Array) end, ParseJson = p
 			{
 				isInitLua = false;
 				initLuaProgress = 100;
+				Debug.Log("Lua初始化完成");
 				if (onDone != null)
 				{
 					onDone();

@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace Game.Tests
 {
-	/// <summary>A fresh engine world in a temporary folder: data, streaming and persistent folders.</summary>
+	/// <summary>A fresh engine world in a temporary folder: data, streaming and persistent folders, and no Lua.</summary>
 	public static class Engine
 	{
 		public static string NewWorld()
@@ -16,6 +16,8 @@ namespace Game.Tests
 			Directory.CreateDirectory(Path.Combine(root, "Data", "StreamingAssets"));
 			EngineLoop.SetFolders(Path.Combine(root, "Data"), Path.Combine(root, "Data", "StreamingAssets"), Path.Combine(root, "Persistent"), Path.Combine(root, "Temp"));
 			EngineLoop.Reset("GameStart");
+			// No Lua state (or Lua global data) carries over from an earlier test.
+			GameFrameWork.LuaManager.DestoryLua();
 			return root;
 		}
 	}

@@ -118,7 +118,6 @@ return G";
 			Assert.Empty(other);
 			// Every socket event (here CONNECT) closes all wait panels.
 			Assert.Equal("CloseAll;Open CommandWait_4_1;Close CommandWait_4_1;", Trace());
-			Assert.Equal(0, SocketRequestManager.instance.Count);
 		}
 
 		[Fact]

@@ -12,12 +12,6 @@ namespace GameFrameWork.MelneVel
 
 		private Dictionary<string, RequestData> _requests = new Dictionary<string, RequestData>();
 
-		//未返回的请求数
-		public int Count
-		{
-			get { lock (_requests) { return _requests.Count; } }
-		}
-
 		//duration 秒后为超时时间
 		public void AddRequest(int sn, int dest, int cmd, int duration)
 		{

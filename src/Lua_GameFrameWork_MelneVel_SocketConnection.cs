@@ -59,9 +59,10 @@ public class Lua_GameFrameWork_MelneVel_SocketConnection : LuaObject {
 			GameFrameWork.MelneVel.SocketStream a1;
 			// Accepts only a SocketStream userdata; checkType rejects any other value.
 			checkType<GameFrameWork.MelneVel.SocketStream>(l,2,out a1);
-			self.OnResponse(a1);
+			var ret=self.OnResponse(a1);
 			pushValue(l,true);
-			return 1;
+			pushValue(l,ret);
+			return 2;
 		}
 		catch(Exception e) {
 			return error(l,e);

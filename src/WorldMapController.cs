@@ -145,7 +145,7 @@ public class WorldMapController : MonoBehaviour
 	//创建神迹
 	public GameObject[] CreateWonderQuad(string[] imgName,int vx,int vy, GameObject prefab ,int pixelPreMeter, int num)
 	{
-		GameObject[] goArry = new GameObject[PoolAddStep];
+		GameObject[] goArry = new GameObject[num];
 		for(int i = 0;i<num;i++)
 		{
 			GameObject tileInstance = GameObject.Instantiate(TileBuilding) as GameObject;

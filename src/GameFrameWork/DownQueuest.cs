@@ -214,6 +214,7 @@ namespace GameFrameWork
 		{
 			_errorList [eq.requestURL] = eq;
 			_downList.Remove (eq.requestURL);
+			CheckStartDown ();
 
 			if (_errorFunc != null) {
 				_errorFunc (eq);
@@ -292,6 +293,7 @@ namespace GameFrameWork
 					wwwObject = null;
 					if (_restartTimeCount < 2) {
 						_restartTimeCount++;
+						_lastUpdateTime = 0;
 						// 再重新发起一次
 						_curCoroutine = AssetManager.gameStartMono.StartCoroutine (WWWDown ());
 					} else {

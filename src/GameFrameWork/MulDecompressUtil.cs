@@ -230,12 +230,11 @@ namespace GameFrameWork
         }
 
         /// <summary>
-        /// Returns false while any pending path contains resName as a substring, and otherwise also
-        /// false.
+        /// Returns false while any pending path contains resName as a substring, and otherwise true.
         /// </summary>
         public static bool GetResLoadComplete(string resName)
         {
-            bool isCompelte = false;
+            bool isCompelte = true;
             ArrayList childAry = MulDecompressUtil.loadList;
             for(int i = 0;i < childAry.Count;i++)
             {

@@ -113,6 +113,8 @@ namespace GameFrameWork
             
             }
             uiLabel = labelObj.GetComponent<UILabel>();
+            uiLabel.bitmapFont = uiFont;
+            uiLabel.fontSize = fontSize;
             uiLabel.text = value;
             int width = uiLabel.width;
             return width;

@@ -227,8 +227,8 @@ namespace GameFrameWork
                     parmStack.Add(vo);
                 }
             }
-            //这里的代码会把parmStack 中的文本，需要动态替换的部分做动态替换，返回列表添加到textStack
-            ParseText(parmStack, textStack);
+            //这里的代码会把replaceStack 中的文本，需要动态替换的部分做动态替换，返回列表添加到textStack
+            ParseText(replaceStack, textStack);
         }
 
         /// <summary>

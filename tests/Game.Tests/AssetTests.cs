@@ -327,5 +327,23 @@ namespace Game.Tests
 			Assert.True(Run(() => scene.inits > 0));
 			Assert.Equal("TassetsTown", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 		}
+
+		[Fact]
+		public void MulDecompressCallsAResourceCompleteOnceNoPendingPartNamesIt()
+		{
+			// Fault mended (MulDecompressUtil.cs:237): GetResLoadComplete never returned true.
+			System.Collections.ArrayList saved = MulDecompressUtil.loadList;
+			MulDecompressUtil.loadList = new System.Collections.ArrayList { "UI/city_0", "UI/map_1" };
+			try
+			{
+				Assert.False(MulDecompressUtil.GetResLoadComplete("UI/city"));
+				MulDecompressUtil.loadList.RemoveAt(0);
+				Assert.True(MulDecompressUtil.GetResLoadComplete("UI/city"));
+			}
+			finally
+			{
+				MulDecompressUtil.loadList = saved;
+			}
+		}
 	}
 }

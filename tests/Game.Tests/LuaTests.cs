@@ -221,6 +221,16 @@ return T.TimeToMMSS(125.9, ':'), T.CreatUtcServerTime(1.9, 2.9, 3.9) - T.CreatUt
 		}
 
 		[Fact]
+		public void OnResponseFromLuaGivesItsParseErrorFlag()
+		{
+			// Fault mended (Lua_GameFrameWork_MelneVel_SocketConnection.cs:62): the binder dropped OnResponse's bool.
+			StartLua(("Feed.lua", "return function(s) return GameFrameWork.SocketConnection.instance:OnResponse(s) end"));
+			LuaFunction feed = (LuaFunction)Run("Feed.lua");
+			// Twelve bytes without a frame marker are a parse error.
+			Assert.Equal(true, feed.call(new GameFrameWork.MelneVel.SocketStream { srcBuf = new byte[4096], position = 12 }));
+		}
+
+		[Fact]
 		public void FormulaRuleAsksALuaFunctionForItsVariables()
 		{
 			StartLua(("Formula.lua", @"
@@ -274,6 +284,17 @@ return FormulaRule.instance:formulaByString('atk*2+lv^2'), vars"));
 			Hashtable fromLua = (Hashtable)LuaManager.GetJsonData((string)Run("Json.lua"));
 			Assert.Equal(3.0, fromLua["lv"]);
 			Assert.Equal(new ArrayList { 1.0, 2.5, "x" }, fromLua["items"]);
+		}
+
+		[Fact]
+		public void LocalizedPlaceholdersTakeTheLuaValues()
+		{
+			// Fault mended (XLocalizationManager.cs:232): ParseText was given the LocationParmVO list and cast each to LuaTable.
+			StartLua(("Args.lua", "return { { '12' }, { 'Lv' } }"));
+			LuaTable args = (LuaTable)Run("Args.lua");
+			List<string> texts = new List<string>();
+			XLocalizationManager.instance.ReplaceTextByArr(new object[] { args[1], args[2] }, texts, new List<LocationParmVO>());
+			Assert.Equal(new[] { "12", "Lv" }, texts);
 		}
 	}
 }

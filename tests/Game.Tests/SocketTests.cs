@@ -255,5 +255,15 @@ return G";
 			Assert.Equal(34, got[34]);
 			Assert.True(_socket.OnResponse(new SocketStream { srcBuf = new byte[4096], position = 12 }));
 		}
+
+		[Fact]
+		public void SendErrorFromLuaReachesTheHandlerAndIsDroppedAfterClearEvent()
+		{
+			LuaManager.luaSvr.luaState.doString("GameFrameWork.SocketConnection.instance:SocketSendError(-1003)");
+			Assert.Equal(new[] { "SEND_ERROR -1003" }, _events);
+			// After ClearEvent (restart, quit) there is no handler: the call must not throw into Lua.
+			_socket.ClearEvent();
+			Assert.Equal(true, LuaManager.luaSvr.luaState.doString("return (pcall(function() GameFrameWork.SocketConnection.instance:SocketSendError(-1003) end))"));
+		}
 	}
 }

@@ -177,5 +177,16 @@ namespace Game.Tests
 			Assert.Equal(86400000L * 3 + 30600000, TimeUtil.CreatUtcServerTime(8, 30, 0));
 			Assert.Equal(new DateTime(1970, 1, 4, 0, 0, 5, DateTimeKind.Utc), TimeUtil.CreatUtcServerTime(86400000L * 3 + 5000));
 		}
+
+		[Fact]
+		public void RichLabelMeasuresEachTextWithItsOwnSize()
+		{
+			// Fault mended (RichLabelManager.cs:115): the font and size of the first call were kept for every later one.
+			Engine.NewWorld();
+			new GameObject("UI Root");
+			int small = RichLabelManager.intance.GetTextWidth("width", 10, null);
+			int big = RichLabelManager.intance.GetTextWidth("width", 40, null);
+			Assert.True(big > small * 3, small + " / " + big);
+		}
 	}
 }

@@ -436,6 +436,56 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void HotUpdateGoesOnAfterAFailedFile()
+		{
+			// Fault mended (DownQueuest.cs:217): RequestError did not start the next queued download.
+			string world = Engine.NewWorld();
+			using Web web = new Web(world);
+			InstalledGame(world);
+			byte[] manifest = Sample(100, 6);
+			web.Put("res/VersionTime.txt", "1.0.2");
+			web.Put("res/Version_100000002.txt", Version(Ab("Assets/ResourcesData/UI/gone", "gone.assetbundles", "h5") + "," + Ab("ABAsset", "ABAsset", "h4")));
+			web.Put("res/AB/ABAsset_100000002.zip", Lz4(manifest));
+			Assert.Equal(new[] { RES + "AB/gone_h5.zip" }, HotUpdate(2));
+			// The failure does not stall the queue: the manifest (always last) is still fetched and written
+			string file = Application.persistentDataPath + "/ABAsset/ABAsset";
+			Assert.True(EngineLoop.RunUntil(() => File.Exists(file) && File.ReadAllBytes(file).SequenceEqual(manifest)));
+		}
+
+		[Fact]
+		public void AStalledDownloadIsTriedThreeTimesTenSecondsEach()
+		{
+			// Fault mended (DownQueuest.cs:296): a retry kept the old stall time and failed again at once.
+			string world = Engine.NewWorld();
+			using Web web = new Web(world);
+			InstalledGame(world);
+			web.Put("res/VersionTime.txt", "1.0.2");
+			web.Put("res/Version_100000002.txt", Version(Ab("Assets/ResourcesData/UI/slow", "slow.assetbundles", "h7")));
+			// A server on this machine that takes each request and never answers
+			System.Net.Sockets.TcpListener silent = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+			silent.Start();
+			try
+			{
+				bool? needed = null;
+				int count = -1;
+				List<string> errors = new List<string>();
+				ResManager.instance.CheckVersionTime(RES + "VersionTime.txt", need => needed = need);
+				Assert.True(EngineLoop.RunUntil(() => needed != null));
+				ResManager.instance.CheckVersion(RES + "Version.txt", n => count = n);
+				Assert.True(EngineLoop.RunUntil(() => count == 1));
+				float start = Time.unscaledTime;
+				ResManager.instance.StartDown("http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/", vo => { }, null, errors.Add);
+				Assert.True(EngineLoop.RunUntil(() => errors.Count > 0, 30));
+				// Each retry gets its own 10 s, so the failure comes after about 30 s, not at the first stall
+				Assert.InRange(Time.unscaledTime - start, 29f, 32f);
+			}
+			finally
+			{
+				silent.Stop();
+			}
+		}
+
 		static string ThisFile([CallerFilePath] string path = "")
 		{
 			return path;

@@ -146,6 +146,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WonderPoolHoldsAsManyWondersAsAskedFor()
+		{
+			// Fault mended (WorldMapController.cs:148): the array had PoolAddStep slots whatever num was.
+			Engine.NewWorld();
+			GameObject atlas = NewAtlas("wonders");
+			WorldMapController map = NewController();
+			GameObject[] wonders = map.CreateWonderQuad(new[] { "tree1" }, 32, 64, atlas, 64, 5);
+			Assert.Equal(5, wonders.Length);
+			Assert.All(wonders, w => Assert.False(w.activeSelf));
+			Assert.Equal(new Vector3(-22, 60, 0) / 64, MeshOf(wonders[4].transform).vertices[0]);
+			Assert.Equal(2, map.CreateWonderQuad(new[] { "tree1" }, 32, 64, atlas, 64, 2).Length);
+		}
+
+		[Fact]
 		public void BirdSpriteIsDrawnInItsColourOnItsFirstInit()
 		{
 			Engine.NewWorld();

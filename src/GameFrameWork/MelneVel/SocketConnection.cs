@@ -1077,7 +1077,7 @@ namespace GameFrameWork.MelneVel
         {
 		   SocketEvent e =new SocketEvent("SEND_ERROR");
 			e.errorCodeId = errorId;
-			socketEventHandler(e);
+			socketEventHandler?.Invoke(e);
         }
 
         public void CheckSendState()

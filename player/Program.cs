@@ -47,6 +47,12 @@ public static class Player
 		Start(Path.GetFullPath(data), Path.GetFullPath(persistent));
 		int run = Run(frames);
 		Console.WriteLine("[player] " + run + " frames" + (EngineLoop.quitRequested ? ", Application.Quit" : string.Empty));
+		if (!EngineLoop.quitRequested)
+		{
+			// The player stops as the engine's does: OnApplicationQuit, so the game ends its threads
+			Application.Quit();
+			EngineLoop.Frame();
+		}
 		return 0;
 	}
 

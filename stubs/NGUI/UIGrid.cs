@@ -51,34 +51,32 @@ public class UIGrid : UIWidgetContainer
 	// The children that take part, in layout order.
 	public List<Transform> GetChildList()
 	{
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < transform.childCount; ++i)
-		{
-			Transform t = transform.GetChild(i);
-			if (!hideInactive || t.gameObject.activeSelf)
-				list.Add(t);
-		}
+		System.Comparison<Transform> cmp = null;
 		switch (sorting)
 		{
-			case Sorting.Alphabetic: Sort(list, (a, b) => string.CompareOrdinal(a.name, b.name)); break;
-			case Sorting.Horizontal: Sort(list, (a, b) => a.localPosition.x.CompareTo(b.localPosition.x)); break;
-			case Sorting.Vertical: Sort(list, (a, b) => b.localPosition.y.CompareTo(a.localPosition.y)); break;
-			case Sorting.Custom: if (onCustomSort != null) Sort(list, onCustomSort); break;
+			case Sorting.Alphabetic: cmp = (a, b) => string.CompareOrdinal(a.name, b.name); break;
+			case Sorting.Horizontal: cmp = (a, b) => a.localPosition.x.CompareTo(b.localPosition.x); break;
+			case Sorting.Vertical: cmp = (a, b) => b.localPosition.y.CompareTo(a.localPosition.y); break;
+			case Sorting.Custom: cmp = onCustomSort; break;
 		}
-		return list;
+		return ChildList(transform, hideInactive, cmp);
 	}
 
-	protected static void Sort(List<Transform> list, System.Comparison<Transform> cmp)
+	// The (active) children of parent, stably sorted by cmp when there is one (UIGrid and UITable).
+	internal static List<Transform> ChildList(Transform parent, bool hideInactive, System.Comparison<Transform> cmp)
 	{
-		List<Transform> copy = new List<Transform>(list);
-		list.Clear();
-		foreach (Transform t in copy)
+		List<Transform> list = new List<Transform>();
+		for (int i = 0; i < parent.childCount; ++i)
 		{
-			int i = list.Count;
-			while (i > 0 && cmp(list[i - 1], t) > 0)
-				--i;
-			list.Insert(i, t);
+			Transform t = parent.GetChild(i);
+			if (hideInactive && !t.gameObject.activeSelf)
+				continue;
+			int at = list.Count;
+			while (cmp != null && at > 0 && cmp(list[at - 1], t) > 0)
+				--at;
+			list.Insert(at, t);
 		}
+		return list;
 	}
 
 	public Transform GetChild(int index)

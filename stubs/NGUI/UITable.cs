@@ -47,13 +47,6 @@ public class UITable : UIWidgetContainer
 
 	public List<Transform> GetChildList()
 	{
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < transform.childCount; ++i)
-		{
-			Transform t = transform.GetChild(i);
-			if (!hideInactive || t.gameObject.activeSelf)
-				list.Add(t);
-		}
 		System.Comparison<Transform> cmp = null;
 		switch (sorting)
 		{
@@ -62,19 +55,7 @@ public class UITable : UIWidgetContainer
 			case Sorting.Vertical: cmp = (a, b) => b.localPosition.y.CompareTo(a.localPosition.y); break;
 			case Sorting.Custom: cmp = onCustomSort; break;
 		}
-		if (cmp != null)
-		{
-			List<Transform> sorted = new List<Transform>();
-			foreach (Transform t in list)
-			{
-				int i = sorted.Count;
-				while (i > 0 && cmp(sorted[i - 1], t) > 0)
-					--i;
-				sorted.Insert(i, t);
-			}
-			list = sorted;
-		}
-		return list;
+		return UIGrid.ChildList(transform, hideInactive, cmp);
 	}
 
 	protected virtual void Start()

@@ -10,7 +10,7 @@ namespace Game.Tests
 {
 	public class SiegeTests
 	{
-		static GameUpdateDriver NewBattle()
+		internal static GameUpdateDriver NewBattle()
 		{
 			Engine.NewWorld();
 			ThreadMonoBehavior.DestroyThread();
@@ -21,7 +21,7 @@ namespace Game.Tests
 			return GameUpdateDriver.Start();
 		}
 
-		static T Troop<T>(string name, Vector3 pos) where T : SiegeTroopBase
+		internal static T Troop<T>(string name, Vector3 pos) where T : SiegeTroopBase
 		{
 			T troop = new GameObject(name).AddComponent<T>();
 			troop.Init(pos, true, 20);

@@ -15,14 +15,15 @@ namespace SLua
 			{ "op_UnaryNegation", "__unm" }, { "op_Equality", "__eq" }, { "op_LessThan", "__lt" }, { "op_LessThanOrEqual", "__le" },
 		};
 
-		// Registers t under luaName (default: its full name, nested types with '.'): public constructors (as
+		// Registers t under luaName (default: its full name, nested types with '.', a generic one in the style of
+		// SLua's binder names, e.g. System.Collections.Generic.List_1_SiegeArmyBehaviorBase): public constructors (as
 		// __call), methods (overloads chosen by the Lua arguments; out/ref values returned after the result),
 		// properties, fields, indexers (as get_Item/set_Item), events, delegate members ({"+=", f} / {"-=", f}), operators as metamethods; an enum
 		// becomes a table of its values. Members of base types that are not registered yet are included, and the
 		// nearest registered base type becomes the parent.
 		public static void reflect(IntPtr l, Type t, string luaName = null)
 		{
-			luaName = luaName ?? t.FullName.Replace('+', '.');
+			luaName = luaName ?? nameOf(t);
 			var L = LuaState.K(l);
 			var st = LuaState.get(l);
 			if (t.IsEnum)
@@ -96,8 +97,18 @@ namespace SLua
 				else if (!seen.Contains(kv.Key))
 					addMember(l, name, inv, !stc);
 			}
+			// A delegate is called from Lua as a function: its Invoke, the arguments converted as for any method.
+			if (t.IsSubclassOf(typeof(MulticastDelegate)))
+				addMember(l, "__call", invoker(new MethodBase[] { t.GetMethod("Invoke") }, true, null), true);
 			var cs = t.IsAbstract ? new ConstructorInfo[0] : t.GetConstructors();
 			createTypeMetatable(l, cs.Length > 0 || t.IsValueType ? invoker(cs, false, t) : null, t, chain[chain.Count - 1].BaseType);
+		}
+
+		static string nameOf(Type t)
+		{
+			if (!t.IsGenericType)
+				return t.FullName.Replace('+', '.');
+			return t.GetGenericTypeDefinition().FullName.Replace('+', '.').Replace('`', '_') + "_" + string.Join("_", t.GetGenericArguments().Select(a => nameOf(a).Replace('.', '_')));
 		}
 
 		static LuaCSFunction getter(Func<object, object> get, bool stc)

@@ -106,7 +106,6 @@ return M
 		internal readonly Dictionary<Type, TypeInfo> types = new Dictionary<Type, TypeInfo>();
 		internal readonly Dictionary<IntPtr, Type> typeTables = new Dictionary<IntPtr, Type>();
 		internal readonly Dictionary<string, Type> luaNames = new Dictionary<string, Type>();
-		internal readonly Dictionary<Type, int> metaCache = new Dictionary<Type, int>();
 		internal readonly Dictionary<(IntPtr, Type), WeakReference<Delegate>> delegates = new Dictionary<(IntPtr, Type), WeakReference<Delegate>>();
 		internal readonly ConcurrentQueue<int> freed = new ConcurrentQueue<int>();
 		internal string pendingName;
@@ -221,10 +220,13 @@ return M
 		}
 
 		// Object cache: one userdata per C# object (weak-valued table id -> userdata); value types get a fresh one.
+		// An object whose exact type has no binder registers that type by reflection first, as SLua's fallback does.
 		internal void pushObject(Lua l, object o)
 		{
 			int id;
 			bool byRef = !o.GetType().IsValueType;
+			if (!types.ContainsKey(o.GetType()))
+				LuaObject.reflect(l.Handle, o.GetType());
 			l.RawGetInteger(LuaRegistry.Index, cacheRef);
 			if (byRef && ids.TryGetValue(o, out id))
 			{
@@ -242,7 +244,7 @@ return M
 			IntPtr p = l.NewUserData(8);
 			System.Runtime.InteropServices.Marshal.WriteInt32(p, Magic);
 			System.Runtime.InteropServices.Marshal.WriteInt32(p, 4, id);
-			l.RawGetInteger(LuaRegistry.Index, metaRef(o.GetType()));
+			l.RawGetInteger(LuaRegistry.Index, types[o.GetType()].iref);
 			l.SetMetaTable(-2);
 			l.PushCopy(-1);
 			l.RawSetInteger(-3, id);
@@ -278,26 +280,11 @@ return M
 			return 0;
 		}
 
-		internal int metaRef(Type t)
-		{
-			int r;
-			if (metaCache.TryGetValue(t, out r))
-				return r;
-			TypeInfo ti;
-			Type b = t;
-			while (b != null && !types.ContainsKey(b))
-				b = b.BaseType;
-			r = types.TryGetValue(b ?? typeof(object), out ti) ? ti.iref : 0;
-			metaCache[t] = r;
-			return r;
-		}
-
 		internal void register(Type t, Type parent, int iref, int sref, IntPtr table, string name)
 		{
 			luaNames[name] = t;
 			types[t] = new TypeInfo { parent = parent ?? t.BaseType, iref = iref, sref = sref };
 			typeTables[table] = t;
-			metaCache.Clear();
 			link(t);
 		}
 

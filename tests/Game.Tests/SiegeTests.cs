@@ -10,7 +10,7 @@ namespace Game.Tests
 {
 	public class SiegeTests
 	{
-		static GameUpdateDriver NewBattle()
+		internal static GameUpdateDriver NewBattle()
 		{
 			Engine.NewWorld();
 			ThreadMonoBehavior.DestroyThread();

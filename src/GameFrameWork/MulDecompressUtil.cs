@@ -466,13 +466,8 @@ namespace GameFrameWork
         void OnApplicationQuit()
         {
             _isSelfStop = true;
+            // Exit sets _end, so the worker's loop returns.
             Exit();
-            if (_thread != null)
-            {
-                // Abort is needed because the worker may be sleeping inside the loop; _isSelfStop
-                // marks the resulting exception as expected.
-                _thread.Abort();
-            }
             _thread = null;
 
         }

@@ -371,11 +371,11 @@ namespace GameFrameWork
             rightPosV3.y = 0;
             rightPosV3.x = totalWidth;
             rightPosV3.z = 0;
-            // When the content is narrower than the panel, the marker goes to minus the panel
-            // width. Update compares against Math.Abs(lastX).
+            // Content narrower than the panel still stretches the bounds to a full panel; for
+            // example, 150 wide in a 300 view puts right at 300.
             if (totalWidth < _size.x)
             {
-                rightPosV3.x = -_size.x;
+                rightPosV3.x = _size.x;
             }
 
             right.transform.localPosition = rightPosV3;

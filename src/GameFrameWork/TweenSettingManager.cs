@@ -60,7 +60,7 @@ namespace GameFrameWork
         }
         public Tween OnWaypointChange(Tween tween, TweenCallback action)
         {
-            return tween.OnStepComplete(action);
+            return tween.OnWaypointChange(index => action());
         }
         /// <summary>
         /// Copies settings from the given parameter set onto this tween.

@@ -16,19 +16,17 @@ namespace Game.Tests
 			TweenSettingManager m = TweenSettingManager.instance;
 			Transform linear = new GameObject("linear").transform;
 			Transform eased = new GameObject("eased").transform;
-			int steps = 0, waypoints = 0, completes = 0;
+			int steps = 0, completes = 0;
 			Tween t = m.SetEase(linear.DOLocalMove(new Vector3(10, 0, 0), 1f), Ease.Linear);
 			m.SetLoop(t, 2, LoopType.Yoyo);
 			m.OnStepComplete(t, () => steps++);
 			m.OnComplete(t, () => completes++);
-			// The waypoint hook is the step hook of its own tween.
-			m.OnWaypointChange(m.SetEase(eased.DOLocalMove(new Vector3(10, 0, 0), 1f), Ease.InQuad), () => waypoints++);
+			m.SetEase(eased.DOLocalMove(new Vector3(10, 0, 0), 1f), Ease.InQuad);
 			EngineLoop.Run(15);
 			Assert.Equal(5, linear.localPosition.x, 1);
 			Assert.Equal(2.5f, eased.localPosition.x, 1);
 			EngineLoop.Run(20);
 			Assert.Equal(1, steps);
-			Assert.Equal(1, waypoints);
 			Assert.Equal(0, completes);
 			Assert.Equal(10, eased.localPosition.x, 3);
 			// The yoyo loop runs back to the start, then the tween completes once.

@@ -35,7 +35,7 @@ public class ExtendTextureMovieClip : MonoBehaviour
         this.nextTime += TimeUtils.Instance.LastDelatTime;
         // isStart lets the frame set by GoToAndPlay draw at once; after that each frame waits
         // until its slot time has passed.
-        if (this.nextTime < this.frameTime * (this.currentpos + 1) && this.isStart)
+        if (this.nextTime < this.frameTime * (this.currentpos + 1) && !this.isStart)
         {
             return;
         }

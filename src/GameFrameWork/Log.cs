@@ -100,20 +100,14 @@ namespace GameFrameWork
 
 
             DateTime nowTime = System.DateTime.Now;
+            // LocalData reads the stored ticks back as a double; a missing time is 0.
+            _creatLogFileTime = Convert.ToInt64(_localLog[ERROR_LOG_LAST_TIME_KEY]);
 
             if (_logDataList.Count > 0 && nowTime.Ticks - _creatLogFileTime <= FILE_TIME)
             {
                 // The newest batch is the last entry in the list. Its stored entries are parsed
                 // back so that later writes add to it instead of overwriting it.
                 _lastFileName = _logDataList[_logDataList.Count - 1];
-                if (_localLog[ERROR_LOG_LAST_TIME_KEY] is long)
-                {
-                    _creatLogFileTime = (long)_localLog[ERROR_LOG_LAST_TIME_KEY];
-                }
-                else
-                {
-                    _creatLogFileTime = 0;
-                }
                 string data = GetLogByDataKey(_lastFileName);
                 _errorLogList = CheckString(data);
             }
@@ -139,7 +133,7 @@ namespace GameFrameWork
         /// </summary>
         public List<LogVO> CheckString(string logContent)
         {
-            Regex c_r = new Regex(@"verson:(\d+.\d+.\d)\s+time:([^,]+),([^：]+)(.+)");
+            Regex c_r = new Regex(@"version:(\d+.\d+.\d)\s+time:([^,]+),([^：]+)：(.+)");
             List<LogVO> result = new List<LogVO>();
             string[] strSpli = logContent.Split(new string[] { " [END]\n" }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < strSpli.Length; i++)

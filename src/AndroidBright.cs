@@ -184,7 +184,7 @@ public class AndroidBright : MonoBehaviour
     /// <param name="milliseconds"></param>
     public void Vibrate(long milliseconds = 1000)
     {
-        customframe.CallStatic("Vibrate", milliseconds);
+        AndroidFrameWorkManager.instance.Vibrate(milliseconds);
     }
 
     /// <summary>
@@ -194,18 +194,18 @@ public class AndroidBright : MonoBehaviour
     /// <param name="repeat">0:震动一遍停止，1:循环震动</param>
     public void Vibrate(long[] patternArr, int repeat = 1)
     {
-        customframe.CallStatic("Vibrate", patternArr, repeat);
+        AndroidFrameWorkManager.instance.Vibrate(patternArr, repeat);
     }
 
     public long getSDAvailableSize()
     {
-        long availableSize = customframe.CallStatic<long>("getSDAvailableSize");
+        long availableSize = AndroidFrameWorkManager.instance.getSDAvailableSize();
         return availableSize;
     }
 
     public string getLanguage()
     {
-      var  language = customframe.CallStatic<string>("getLanguage");
+      var  language = AndroidFrameWorkManager.instance.getLanguage();
       return language;
     }
 
@@ -216,7 +216,7 @@ public class AndroidBright : MonoBehaviour
     public void getPkgSize(GetPkgSizeDelegate pkgDelegate,string pack)
     {
         this.pkgDelegate = pkgDelegate;
-        customframe.CallStatic("getPkgSize",pack);
+        AndroidFrameWorkManager.instance.getPkgSize(value => getPkgSizeBack(value.ToString()), pack);
     }
 
     private GetPkgSizeDelegate pkgDelegate;

@@ -35,6 +35,11 @@ namespace GameFrameWork
 		{
 		}
 
+		//自定义震动
+		public void Vibrate(long[] patternArr, int repeat)
+		{
+		}
+
 		/// <summary>
 		/// 剩余磁盘空间（字节）
 		/// </summary>

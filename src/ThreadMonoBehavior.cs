@@ -11,8 +11,8 @@ using GameFrameWork;
 public class ThreadMonoBehavior : MonoBehaviour
 {
     /// <summary>
-    /// One worker thread serves every instance. It starts on the first SetUpdateFun call and stops
-    /// once nothing is enabled and the queue is empty.
+    /// One worker thread serves every instance. It starts on SetUpdateFun or a queued update when
+    /// none runs, and stops once nothing is enabled and the queue is empty.
     /// </summary>
     private static Thread _thread;
     private static List<ThreadMonoBehavior> _monos = new List<ThreadMonoBehavior>();
@@ -51,7 +51,7 @@ public class ThreadMonoBehavior : MonoBehaviour
         if (_thread != null)
         {
             // The field is cleared and the loop flag is off, so the worker's loop returns and a
-            // later SetUpdateFun starts a fresh thread.
+            // later SetUpdateFun or queued update starts a fresh thread.
             _thread = null;
         }
     }
@@ -175,6 +175,7 @@ public class ThreadMonoBehavior : MonoBehaviour
             return;
         }
 
+        InitThread();
         ThreadUpdateData item = new ThreadUpdateData();
         // Time values are read here on the main thread and passed along, because the worker thread
         // cannot read Unity's Time itself.

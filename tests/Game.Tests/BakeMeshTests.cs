@@ -85,7 +85,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void WorkerEndsWhenNothingIsRegisteredAndANewRegistrationStartsAFreshOne()
+		public void WorkerEndsWhenNothingIsRegisteredAndAnEnabledComponentStartsAFreshOne()
 		{
 			GameObject[] armies = ArmiesWithAWorker();
 			Thread worker = Worker;
@@ -95,17 +95,13 @@ namespace Game.Tests
 			armies[1].SetActive(false);
 			Assert.True(worker.Join(5000));
 			Assert.Null(Worker);
-			// Enabled again, nothing runs its updates until something registers.
+			// Enabled again, the lone army's own update starts a fresh worker.
 			armies[0].SetActive(true);
 			Mesh still = Shown(armies[0]);
-			int frames = 0;
-			Pump(() => ++frames > 40);
-			Assert.Same(still, Shown(armies[0]));
-			NewArmy();
+			Assert.True(Pump(() => Shown(armies[0]) != still));
 			Thread fresh = Worker;
 			Assert.NotSame(worker, fresh);
 			Assert.True(fresh.IsAlive);
-			Assert.True(Pump(() => Shown(armies[0]) != still));
 			// GameStart.OnDestroy stops it while armies are still enabled.
 			ThreadMonoBehavior.DestroyThread();
 			Assert.True(fresh.Join(5000));

@@ -36,7 +36,7 @@ namespace GameFrameWork
 			value = RichLabelManager.colorReg.Replace(value, (Match m) => "[" + manager.GetColorById(m.Value) + "]");
 			value = RichLabelManager.colorEndReg.Replace(value, "[-]");
 			value = RichLabelManager.brReg.Replace(value, "\n");
-			value = RichLabelManager.linkReg.Replace(value, (Match m) => "[url=" + m.Groups[1].Value.TrimEnd(')') + "]" + m.Groups[2].Value + "[/url]");
+			value = Regex.Replace(value, @"\[#LINK\((.+?\))\](.*?)\[#LEND\]", (Match m) => "[url=" + m.Groups[1].Value.TrimEnd(')') + "]" + m.Groups[2].Value + "[/url]");
 			return value;
 		}
 	}

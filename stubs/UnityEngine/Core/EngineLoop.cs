@@ -3,6 +3,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine.SceneManagement;
 
@@ -60,6 +61,7 @@ namespace UnityEngine
 			Engine.Each(mb => mb.m_started, mb => Messages.Call(mb, "Update"));
 			Coroutines.Resume(0);
 			Engine.Each(mb => mb.m_started, mb => Messages.Call(mb, "LateUpdate"));
+			Render();
 			Coroutines.Resume(1);
 			Engine.RunDestroys();
 			while (posted.TryDequeue(out Action a))
@@ -78,6 +80,23 @@ namespace UnityEngine
 				quitHandled = true;
 				Engine.Each(mb => true, mb => Messages.Call(mb, "OnApplicationQuit"));
 				Engine.DestroyAll();
+			}
+		}
+
+		// Each enabled camera in depth order draws nothing, but its image effects run: OnRenderImage(a screen-size temporary texture, null for the screen).
+		static void Render()
+		{
+			foreach (Camera cam in Camera.allCameras.OrderBy(c => c.depth))
+			{
+				RenderTexture src = RenderTexture.GetTemporary(Screen.width, Screen.height);
+				foreach (MonoBehaviour mb in cam.GetComponents<MonoBehaviour>())
+				{
+					if (mb.m_enabled && !mb.m_destroyed)
+					{
+						Messages.Call(mb, "OnRenderImage", new object[] { src, null }, 2);
+					}
+				}
+				RenderTexture.ReleaseTemporary(src);
 			}
 		}
 

@@ -11,7 +11,7 @@ namespace UnityEngine
 		const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		static readonly Dictionary<(Type, string, int), MethodInfo> cache = new Dictionary<(Type, string, int), MethodInfo>();
 
-		// argCount -1: any; otherwise a method with that many parameters is preferred, one with none also fits.
+		// argCount -1: any; otherwise a method with that many parameters is preferred, one with fewer (up to one) also fits.
 		internal static MethodInfo Find(Type type, string name, int argCount)
 		{
 			var key = (type, name, argCount);
@@ -23,7 +23,7 @@ namespace UnityEngine
 				}
 				for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
 				{
-					var ms = t.GetMethods(Flags).Where(m => m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= 1).ToList();
+					var ms = t.GetMethods(Flags).Where(m => m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= Math.Max(argCount, 1)).ToList();
 					found = ms.FirstOrDefault(m => m.GetParameters().Length == Math.Max(argCount, 0)) ?? ms.FirstOrDefault();
 					if (found != null)
 					{
@@ -35,6 +35,7 @@ namespace UnityEngine
 			}
 		}
 
+		// A two-parameter message gets its arguments as an object[] in arg.
 		internal static bool Call(MonoBehaviour mb, string name, object arg = null, int argCount = 0)
 		{
 			MethodInfo m = Find(mb.GetType(), name, argCount);
@@ -50,7 +51,7 @@ namespace UnityEngine
 		{
 			try
 			{
-				object[] args = null;
+				object[] args = m.GetParameters().Length == 2 ? (object[])arg : null;
 				if (m.GetParameters().Length == 1)
 				{
 					Type pt = m.GetParameters()[0].ParameterType;

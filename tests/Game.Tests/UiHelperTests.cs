@@ -47,7 +47,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ExtendButtonEnableAndColourChangeWhatTheButtonShowsAndWhetherItIsPressed()
+		public void ExtendButtonEnableAndColourChangeWhatTheButtonShowsAndEachPressIsOneClick()
 		{
 			GameObject uiRoot = TuiWorld.Make(new Dictionary<string, string>());
 			GameObject cam = new GameObject("Camera");
@@ -65,17 +65,19 @@ namespace Game.Tests
 			ext.publicEventType = "buy";
 			List<string> presses = new List<string>();
 			ExtendButton.onPublicPressEvent = (target, isPress, type) => presses.Add(target.name + " " + isPress + " " + type);
+			int clicks = 0;
+			UIEventListener.Get(go).onClick += g => clicks++;
 			EngineLoop.Frame();
 
+			// A press and a release, each seen for one frame only.
+			Vector2 centre = new Vector2(Screen.width / 2, Screen.height / 2);
 			Action click = () =>
 			{
-				Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+				Input.mousePosition = centre;
 				Input.SetMouseButton(0, true);
 				EngineLoop.Frame();
-				Input.ClearFrameState();
 				Input.SetMouseButton(0, false);
-				EngineLoop.Frame();
-				Input.ClearFrameState();
+				EngineLoop.Run(2);
 			};
 			ext.SetButtonEnable(false);
 			Assert.Equal(Color.black, sprite.color);
@@ -88,6 +90,12 @@ namespace Game.Tests
 			Assert.True(button.isEnabled);
 			click();
 			Assert.Equal(new[] { "Btn True buy", "Btn False buy" }, presses);
+			Input.SetTouches(new Touch { phase = TouchPhase.Began, position = centre });
+			EngineLoop.Run(2);
+			Input.SetTouches(new Touch { phase = TouchPhase.Ended, position = centre });
+			EngineLoop.Run(2);
+			Assert.Equal(4, presses.Count);
+			Assert.Equal(2, clicks);
 			ext.SetColor(Color.red);
 			Assert.Equal(Color.red, sprite.color);
 			ExtendButton.onPublicPressEvent = null;

@@ -81,6 +81,7 @@ namespace UnityEngine
 				Engine.Each(mb => true, mb => Messages.Call(mb, "OnApplicationQuit"));
 				Engine.DestroyAll();
 			}
+			Input.ClearFrameState();
 		}
 
 		// Each enabled camera in depth order draws nothing, but its image effects run: OnRenderImage(a screen-size temporary texture, null for the screen).

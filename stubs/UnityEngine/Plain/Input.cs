@@ -57,7 +57,7 @@ namespace UnityEngine
 			touches.AddRange(current);
 		}
 
-		// Press or release a mouse button; the Down/Up edge lasts until ClearFrameState.
+		// Press or release a mouse button; the Down/Up edge lasts until the end of the frame.
 		public static void SetMouseButton(int button, bool pressed)
 		{
 			if (pressed && held.Add(button))
@@ -75,12 +75,22 @@ namespace UnityEngine
 			axes[axisName] = value;
 		}
 
-		// Call after a frame: clears the Down/Up edges and the typed string.
-		public static void ClearFrameState()
+		// The end of a frame (EngineLoop): clears the Down/Up edges and the typed string; a touch that began is held, one that ended is gone.
+		internal static void ClearFrameState()
 		{
 			down.Clear();
 			up.Clear();
 			inputString = "";
+			touches.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
+			for (int i = 0; i < touches.Count; i++)
+			{
+				Touch t = touches[i];
+				if (t.phase == TouchPhase.Began)
+				{
+					t.phase = TouchPhase.Stationary;
+					touches[i] = t;
+				}
+			}
 		}
 
 		public static void ResetAll()

@@ -60,5 +60,17 @@ namespace Game.Tests
 			Assert.Equal(Screen.width, fog.material.GetTexture("_MainTex").width);
 			Assert.Equal(Screen.height, resourceFog.material.GetTexture("_MainTex").height);
 		}
+
+		[Fact]
+		public void AndroidBridgesGiveTheirFallbacksWithNoDevice()
+		{
+			Engine.NewWorld();
+			GameObject go = new GameObject("Platform");
+			AndroidBright bright = go.AddComponent<AndroidBright>();
+			Assert.Equal(new float[] { -1 }, bright.getMemoryThreshold());
+			Assert.Equal(new[] { -1, -1 }, bright.getPSSMemory());
+			// The visible frame has no height, so the keyboard is the screen's height plus the text view's 10.
+			Assert.Equal(PlatformManager.instance.screenHeight + 10, go.AddComponent<KeyboardTest>().AndroidGetKeyboardHeight());
+		}
 	}
 }

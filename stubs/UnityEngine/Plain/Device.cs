@@ -142,7 +142,7 @@ namespace UnityEngine
 		}
 	}
 
-	// The Android device is absent: every call does nothing and returns the type's default.
+	// The Android device is absent: every call does nothing and returns the type's default, or a new plain object (no raw pointer) for a Java object.
 	public class AndroidJavaObject : IDisposable
 	{
 		public AndroidJavaObject(string className, params object[] args)
@@ -155,12 +155,12 @@ namespace UnityEngine
 
 		public T Call<T>(string methodName, params object[] args)
 		{
-			return default(T);
+			return Result<T>();
 		}
 
 		public T Get<T>(string fieldName)
 		{
-			return default(T);
+			return Result<T>();
 		}
 
 		public void CallStatic(string methodName, params object[] args)
@@ -169,12 +169,17 @@ namespace UnityEngine
 
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
-			return default(T);
+			return Result<T>();
 		}
 
 		public T GetStatic<T>(string fieldName)
 		{
-			return default(T);
+			return Result<T>();
+		}
+
+		static T Result<T>()
+		{
+			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("java.lang.Object") : default(T);
 		}
 
 		public IntPtr GetRawObject()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using GameFrameWork;
 using UnityEngine;
 using Xunit;
@@ -71,6 +72,76 @@ namespace Game.Tests
 			Assert.Equal(new[] { -1, -1 }, bright.getPSSMemory());
 			// The visible frame has no height, so the keyboard is the screen's height plus the text view's 10.
 			Assert.Equal(PlatformManager.instance.screenHeight + 10, go.AddComponent<KeyboardTest>().AndroidGetKeyboardHeight());
+		}
+
+		[Fact]
+		public void AnimatorSoldierOnTheMarchPlaysRunAtItsRunSpeed()
+		{
+			SiegeTests.NewBattle();
+			SiegeNormalTroop troop = new GameObject("troop").AddComponent<SiegeNormalTroop>();
+			troop.Init(Vector3.zero, true, 20);
+			// Slow (0.02 a step), so that the soldier's worker thread, which runs queued steps in bursts, takes many frames to arrive.
+			troop.normalMoveSpeed = 10;
+			troop.maxMoveSpeed = 20;
+			GameObject go = new GameObject("knight");
+			SiegeCompatibleAnimatorBehavior knight = go.AddComponent<SiegeCompatibleAnimatorBehavior>();
+			Animator anim = SiegeTests.NewAnimator(go);
+			knight._anims = new[] { anim };
+			troop.armyList.Add(knight);
+			knight.InitTroop(troop, Vector3.zero);
+			bool arrived = false;
+			troop.MoveToAndAllEndCallBack(new Vector3(0, 0, 2), p => arrived = true, null);
+			Assert.True(EngineLoop.RunUntil(() => anim.GetFloat("runMotionSpeed") > 0, 5));
+			Assert.Equal("run", anim.GetCurrentAnimatorClipInfo(0)[0].clip.name);
+			Assert.True(EngineLoop.RunUntil(() => arrived, 20));
+			EngineLoop.Run(2);
+			Assert.Equal("stand", anim.GetCurrentAnimatorClipInfo(0)[0].clip.name);
+		}
+
+		[Fact]
+		public void AnimatorPlayControlTriggersTheStateOfItsPlayTypeOncePerPlay()
+		{
+			Engine.NewWorld();
+			File.WriteAllText(Path.Combine(Application.dataPath, "Resources", "Effect.prefab"), @"{ ""name"": ""Effect"", ""components"": [
+				{ ""type"": ""Animator"", ""fields"": { ""_controller"": { ""states"": [ { ""clip"": { ""name"": ""idle"" } },
+					{ ""clip"": { ""name"": ""play"" }, ""when"": ""isPlay && playType == 0"" }, { ""clip"": { ""name"": ""play2"" }, ""when"": ""isPlay && playType == 2"" } ] } } },
+				{ ""type"": ""AnimatorPlayControl"", ""fields"": { ""isStartPlay"": true, ""animator"": { ""$ref"": """", ""$type"": ""Animator"" } } } ] }");
+			AnimatorPlayControl control = GameObject.Instantiate(Resources.Load<GameObject>("Effect")).GetComponent<AnimatorPlayControl>();
+			Func<string> playing = () => control.animator.GetCurrentAnimatorClipInfo(0)[0].clip.name;
+			Assert.Equal("idle", playing());
+			EngineLoop.Frame();
+			Assert.Equal("play", playing());
+			control.Play(2);
+			EngineLoop.Frame();
+			Assert.Equal("play2", playing());
+			// The trigger was spent: the play type alone changes nothing.
+			control.animator.SetInteger("playType", 0);
+			EngineLoop.Frame();
+			Assert.Equal("play2", playing());
+		}
+
+		[Fact]
+		public void ClipEventReachesTheUnitsListenersWhenTheAttackPassesIt()
+		{
+			SiegeTests.NewBattle();
+			GameObject unit = new GameObject("unit"), model = new GameObject("model");
+			model.transform.parent = unit.transform;
+			model.AddComponent<SiegeAnimatorEventTriger>().trigerObj = unit;
+			Animator anim = SiegeTests.NewAnimator(model);
+			anim.runtimeAnimatorController.states[(int)SiegeMotionType.attack].clip.events = new[] { new AnimationEvent { time = 0.5f, functionName = "OnAnimEvent", stringParameter = "shoot" } };
+			List<float> shots = new List<float>();
+			EventData listen = EventManager.instance.AddHandler("SiegeEventType_shoot", (self, type, args) => shots.Add(Time.time), unit);
+			try
+			{
+				anim.SetInteger("curMotion", (int)SiegeMotionType.attack);
+				EngineLoop.Run(30);
+				Assert.Single(shots);
+				Assert.InRange(shots[0], 0.5f, 0.55f);
+			}
+			finally
+			{
+				EventManager.instance.DelHandler("SiegeEventType_shoot", listen);
+			}
 		}
 	}
 }

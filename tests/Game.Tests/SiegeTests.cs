@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -10,7 +11,7 @@ namespace Game.Tests
 {
 	public class SiegeTests
 	{
-		static GameUpdateDriver NewBattle()
+		internal static GameUpdateDriver NewBattle()
 		{
 			Engine.NewWorld();
 			ThreadMonoBehavior.DestroyThread();
@@ -53,11 +54,12 @@ namespace Game.Tests
 			return skin;
 		}
 
-		// The stand-in Animator has no state machine: it reports the controller's first clip as playing.
-		static Animator NewAnimator(GameObject go, string playing)
+		// An animator whose controller has a state for each motion, entered when "curMotion" is its number; it starts in stand.
+		internal static Animator NewAnimator(GameObject go)
 		{
 			Animator anim = go.AddComponent<Animator>();
-			anim.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip { name = playing } } };
+			anim.runtimeAnimatorController = new RuntimeAnimatorController { states = Array.ConvertAll((SiegeMotionType[])Enum.GetValues(typeof(SiegeMotionType)),
+				m => new AnimatorState { clip = new AnimationClip { name = m.ToString() }, when = "curMotion == " + (int)m }) };
 			return anim;
 		}
 
@@ -250,7 +252,7 @@ namespace Game.Tests
 			SkinnedMeshRenderer skin = Skin(go);
 			Shader own = skin.sharedMaterial.shader;
 			SiegeCompatibleAnimatorBehavior knight = go.AddComponent<SiegeCompatibleAnimatorBehavior>();
-			Animator anim = NewAnimator(go, "stand");
+			Animator anim = NewAnimator(go);
 			knight._anims = new[] { anim };
 			List<string> calls = new List<string>();
 			knight.SetMotionOutCallBack(SiegeMotionType.stand, (p, s) => calls.Add("out stand"));
@@ -260,8 +262,8 @@ namespace Game.Tests
 			Assert.Equal((int)SiegeMotionType.attack, anim.GetInteger("curMotion"));
 			Assert.Equal(new[] { "out stand", "in attack" }, calls);
 			// Once the animator plays the clip asked for, the request is cleared.
-			anim.runtimeAnimatorController.animationClips[0].name = "attack";
 			EngineLoop.Frame();
+			Assert.Equal("attack", anim.GetCurrentAnimatorClipInfo(0)[0].clip.name);
 			Assert.Equal(-1, anim.GetInteger("curMotion"));
 
 			// A hit tints the skin to red at 0.1 s and back to white at 0.2 s.
@@ -284,7 +286,7 @@ namespace Game.Tests
 			GameObject go = new GameObject("boss", typeof(ShaderMotionControl));
 			SkinnedMeshRenderer skin = Skin(go);
 			SiegeCompatibleBossBehavior boss = go.AddComponent<SiegeCompatibleBossBehavior>();
-			Animator anim = NewAnimator(go, "stand");
+			Animator anim = NewAnimator(go);
 			boss._anims = new[] { anim };
 			boss.canGetHit = true;
 			boss.hitShaderColorName = "_TintColor";
@@ -308,10 +310,16 @@ namespace Game.Tests
 		{
 			NewBattle();
 			GameObject go = new GameObject("cart");
-			Animator anim = go.AddComponent<Animator>();
+			Animator anim = NewAnimator(go);
 			SiegeSimpleAnimatorControl cart = go.AddComponent<SiegeSimpleAnimatorControl>();
 			cart._anims = new[] { anim };
 			cart.parmSelf = "cart";
+			List<string> motions = new List<string>();
+			foreach (SiegeMotionType m in new[] { SiegeMotionType.stand, SiegeMotionType.run })
+			{
+				cart.SetMotionInCallBack(m, g => motions.Add("in " + m));
+				cart.SetMotionOutCallBack(m, g => motions.Add("out " + m));
+			}
 			object arrived = null;
 			cart.onMoveEnd = (p, c) => arrived = p;
 			Assert.True(cart.MoveTo(new Vector3(3, 0, 0)));
@@ -324,6 +332,11 @@ namespace Game.Tests
 			Assert.True(EngineLoop.RunUntil(() => arrived != null, 5));
 			Assert.Equal("cart", arrived);
 			Assert.Equal(new Vector3(3, 0, 0), go.transform.position);
+			// Run was asked for once; on arrival stand plays and the request is cleared.
+			EngineLoop.Frame();
+			Assert.Equal(new[] { "out stand", "in run", "out run", "in stand" }, motions);
+			Assert.Equal("stand", cart.curMotionName);
+			Assert.Equal(-1, anim.GetInteger("curMotion"));
 		}
 
 		[Fact]

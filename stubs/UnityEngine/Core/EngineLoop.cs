@@ -60,6 +60,13 @@ namespace UnityEngine
 			Coroutines.Resume(2);
 			Engine.Each(mb => mb.m_started, mb => Messages.Call(mb, "Update"));
 			Coroutines.Resume(0);
+			foreach (Animator animator in Object.FindObjectsOfType<Animator>())
+			{
+				if (animator && animator.enabled)
+				{
+					animator.Step();
+				}
+			}
 			Engine.Each(mb => mb.m_started, mb => Messages.Call(mb, "LateUpdate"));
 			Render();
 			Coroutines.Resume(1);

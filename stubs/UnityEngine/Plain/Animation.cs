@@ -1,7 +1,8 @@
-// Stand-in for Unity's Animator, Animation, AnimationClip and AnimationState (engine not rebuilt): parameters, clips and states are kept; nothing is animated.
+// Stand-in for Unity's Animator, Animation, AnimationClip, AnimationEvent and AnimationState (engine not rebuilt): nothing is animated; an Animator's parameters switch the states of its controller, whose clip events are sent as their time passes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -32,6 +33,14 @@ namespace UnityEngine
 	{
 		public float length;
 		public WrapMode wrapMode;
+		public AnimationEvent[] events = new AnimationEvent[0];
+	}
+
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName;
+		public string stringParameter = "";
 	}
 
 	public struct AnimatorClipInfo
@@ -44,9 +53,18 @@ namespace UnityEngine
 		}
 	}
 
+	// A state of the stand-in's controller (not Unity API): its clip, and the condition that enters it,
+	// "curMotion == 2", a trigger's name, or such clauses joined by "&&"; with none it is entered only as the first state.
+	public class AnimatorState
+	{
+		public AnimationClip clip;
+		public string when;
+	}
+
 	public class RuntimeAnimatorController : Object
 	{
-		public AnimationClip[] animationClips = new AnimationClip[0];
+		// The animator starts in the first state.
+		public AnimatorState[] states = new AnimatorState[0];
 	}
 
 	public class Animator : Behaviour
@@ -55,10 +73,12 @@ namespace UnityEngine
 		[SerializeField] AnimatorUpdateMode _updateMode;
 		[SerializeField] RuntimeAnimatorController _controller;
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+		int _state;
+		float _time;
 
 		public float speed { get { return _speed; } set { _speed = value; } }
 		public AnimatorUpdateMode updateMode { get { return _updateMode; } set { _updateMode = value; } }
-		public RuntimeAnimatorController runtimeAnimatorController { get { return _controller; } set { _controller = value; } }
+		public RuntimeAnimatorController runtimeAnimatorController { get { return _controller; } set { _controller = value; _state = 0; _time = 0f; } }
 
 		T Get<T>(string name)
 		{
@@ -72,14 +92,53 @@ namespace UnityEngine
 		public float GetFloat(string name) { return Get<float>(name); }
 		public void SetTrigger(string name) { parameters[name] = true; }
 
-		// No state machine runs: the clip playing is the controller's first clip.
 		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
 		{
-			if (_controller == null || _controller.animationClips.Length == 0)
+			if (_controller == null || _controller.states.Length == 0)
 			{
 				return new AnimatorClipInfo[0];
 			}
-			return new[] { new AnimatorClipInfo { _clip = _controller.animationClips[0] } };
+			return new[] { new AnimatorClipInfo { _clip = _controller.states[_state].clip } };
+		}
+
+		// The animator's update (EngineLoop, after Update): the first state whose condition holds is entered from its start, spending
+		// the triggers it names (the current state is entered again only by a trigger); then the state's time passes, and each clip
+		// event passed is sent to the object by its function name.
+		internal void Step()
+		{
+			if (_controller == null || _controller.states.Length == 0)
+			{
+				return;
+			}
+			for (int i = 0; i < _controller.states.Length; i++)
+			{
+				string[] clauses = (_controller.states[i].when ?? "").Split("&&", StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+				if (clauses.Length > 0 && (i != _state || Array.Exists(clauses, c => !c.Contains("=="))) && Array.TrueForAll(clauses, Holds))
+				{
+					Array.ForEach(clauses, c => parameters.Remove(c));
+					_state = i;
+					_time = 0f;
+					break;
+				}
+			}
+			float from = _time;
+			_time += (_updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * _speed;
+			foreach (AnimationEvent e in _controller.states[_state].clip.events)
+			{
+				if (e.time >= from && e.time < _time)
+				{
+					SendMessage(e.functionName, e.stringParameter);
+				}
+			}
+		}
+
+		// "name == value" compares a parameter (unset: 0); a bare name is a trigger that is set.
+		bool Holds(string clause)
+		{
+			string[] sides = clause.Split("==", StringSplitOptions.TrimEntries);
+			object v;
+			parameters.TryGetValue(sides[0], out v);
+			return sides.Length == 2 ? Convert.ToSingle(v ?? 0f) == float.Parse(sides[1], CultureInfo.InvariantCulture) : v is true;
 		}
 	}
 

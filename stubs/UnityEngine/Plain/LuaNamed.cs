@@ -53,10 +53,6 @@ namespace UnityEngine
 	{
 	}
 
-	public class AnimationEvent
-	{
-	}
-
 	public class TextMesh : Component
 	{
 	}

@@ -92,10 +92,25 @@ public static class Player
 		}
 		GameObject screenShot = AddChild(uiRoot, "ScreenShotBG");
 		screenShot.AddComponent<UIPanel>();
-		AddChild(screenShot, "Texture").AddComponent<UITexture>();
+		// The blurred backdrop: the camera's capture goes to OutputRT, which ScreenShotBG/Texture shows
+		ScreenshotsToRT shots = cameraObject.AddComponent<ScreenshotsToRT>();
+		shots.BlurMaterial = new Material(Shader.Find("Custom/RapidBlurEffect"));
+		shots.OutputRT = new RenderTexture(shots.TextureWidth, shots.TextureHeight, 0);
+		AddChild(screenShot, "Texture").AddComponent<UITexture>().mainTexture = shots.OutputRT;
+		// The OBB download window, inactive until ObbHttpManager.NeedLoadObb shows it
+		GameObject obb = AddChild(uiRoot, "ObbContent");
+		obb.SetActive(false);
+		ObbDownWin win = obb.AddComponent<ObbDownWin>();
+		win.LogoSprite = AddChild(obb, "LogoSprite").AddComponent<UISprite>();
+		win.ProgressBar = AddChild(obb, "ProgressBar").AddComponent<UIProgressBar>();
+		win.DescLabel1 = AddChild(obb, "DescLabel1").AddComponent<UILabel>();
+		win.DescLabel2 = AddChild(obb, "DescLabel2").AddComponent<UILabel>();
+		win.DescLabel3 = AddChild(obb, "DescLabel3").AddComponent<UILabel>();
+		win.DescLabel4 = AddChild(obb, "DescLabel4").AddComponent<UILabel>();
+		// The restart overlay and its camera, shown only during a restart (GameManager.ShowRestartObject)
 		GameObject reset = new GameObject("ResetGameObject_System");
-		AddChild(reset, "ChildGameObject");
-		AddChild(reset, "ResetGameObject_System_Camera").AddComponent<Camera>();
+		AddChild(reset, "ChildGameObject").SetActive(false);
+		AddChild(reset, "ResetGameObject_System_Camera").AddComponent<Camera>().gameObject.SetActive(false);
 		_lastPrinted.Clear();
 		foreach (string type in EVENTS)
 		{

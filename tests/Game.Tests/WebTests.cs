@@ -209,36 +209,37 @@ namespace Game.Tests
 			}
 		}
 
-		// The OBB screen ("UI Root/ObbContent"), added after the boot: it polls ObbHttpManager
-		static ObbDownWin ObbWindow()
-		{
-			GameObject go = new GameObject("ObbContent");
-			go.transform.SetParent(GameObject.Find("UI Root").transform, false);
-			ObbDownWin win = go.AddComponent<ObbDownWin>();
-			win.LogoSprite = new GameObject("Logo").AddComponent<UISprite>();
-			win.ProgressBar = new GameObject("Bar").AddComponent<UIProgressBar>();
-			win.DescLabel1 = new GameObject("Desc1").AddComponent<UILabel>();
-			win.DescLabel2 = new GameObject("Desc2").AddComponent<UILabel>();
-			win.DescLabel3 = new GameObject("Desc3").AddComponent<UILabel>();
-			win.DescLabel4 = new GameObject("Desc4").AddComponent<UILabel>();
-			return win;
-		}
-
 		[Fact]
 		public void ObbIsDownloadedCheckedAndShownAtBoot()
 		{
 			using Web web = new Web(Engine.NewWorld());
-			byte[] obb = Sample(300000);
+			byte[] obb = Sample(3 << 20);
 			ObbHttpManager obbs = BootForObb(web);
 			PutObb(web, obbs.obbName, Md5(obb), obb);
-			ObbDownWin win = ObbWindow();
-			Assert.True(EngineLoop.RunUntil(() => obbs.exitGame, 20));
-			EngineLoop.Run(31);
+			// The start scene's window (UI Root/ObbContent), shown by NeedLoadObb; at its end it asks for the restart
+			ObbDownWin win = obbs.obbWin;
+			Assert.True(win.gameObject.activeInHierarchy);
+			bool restart = false;
+			Application.LogCallback log = (text, stack, type) => restart |= text.StartsWith("C#级别的重启游戏");
+			Application.logMessageReceived += log;
+			try
+			{
+				EngineLoop.Frame();
+				Assert.StartsWith("0%(", win.DescLabel1.text);
+				Assert.True(EngineLoop.RunUntil(() => obbs.exitGame, 20));
+				EngineLoop.Run(31);
+			}
+			finally
+			{
+				Application.logMessageReceived -= log;
+			}
 			Assert.False(obbs.loadFail, obbs.errorString);
 			Assert.Equal(obb, File.ReadAllBytes(obbs.obbRealPath));
 			Assert.False(File.Exists(obbs.obbTempPath));
 			Assert.Equal(obb.Length, obbs.size);
 			Assert.StartsWith("100%(", win.DescLabel1.text);
+			Assert.Equal("3MB / 3MB", win.DescLabel3.text);
+			Assert.True(restart);
 			Assert.Equal("{\"Obb\":1}", web.server.Posts.Single(p => p.Url == Web.INFO_URL).Fields["deviceInfo"]);
 			string file = CDN + obbs.obbName;
 			web.Saw("POST " + Web.INFO_URL, "CONNECT config.example:443", "GET " + CONFIG_URL, "CONNECT cdn.example:443", "GET " + CDN + "obb.json",
@@ -272,6 +273,9 @@ namespace Game.Tests
 				Assert.True(ObbHttpManager.instance.loadFail);
 				Assert.StartsWith(error, ObbHttpManager.instance.errorString);
 				Assert.False(File.Exists(ObbHttpManager.instance.obbRealPath));
+				// The start scene's window shows the failure
+				EngineLoop.Frame();
+				Assert.Equal(ObbHttpManager.instance.errorString, ObbHttpManager.instance.obbWin.DescLabel2.text);
 			};
 			// No config; then each time the screen's "Re DownLoad" (DoObb) tries again
 			ObbHttpManager obbs = BootForObb(web, false);

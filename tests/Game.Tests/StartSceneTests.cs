@@ -34,6 +34,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AFullScreenWindowsBackdropIsCapturedIntoTheTextureScreenShotBGShows()
+		{
+			Boot();
+			ScreenshotsToRT shots = GameObject.Find("UI Root/Camera").GetComponent<ScreenshotsToRT>();
+			// A window on the full-screen UI layer: the camera captures its backdrop at the render of the frame it gets ready to open
+			WinsManager.instance.OpenWin("UI/Test/FullScreen.prefab", LayerManager.instance.UI);
+			EngineLoop.Frame();
+			Assert.Equal(1, shots.ShowCount);
+			Assert.Equal(1f, shots.BlurMaterial.GetFloat("_BlurSize"));
+			RenderTexture shown = (RenderTexture)LayerManager.instance.SCREENSHOOT_TEXTURE.GetComponent<UITexture>().mainTexture;
+			Assert.Same(shots.OutputRT, shown);
+			Assert.Equal((128, 256), (shown.width, shown.height));
+		}
+
+		[Fact]
 		public void FlyErrorCodeShowsTheShippedTextOfTheLanguage()
 		{
 			Boot();

@@ -273,28 +273,11 @@ namespace UnityEngine
 		}
 	}
 
-	public class AssetBundleRequest : AsyncOperation
+	// As in the engine, a bundle's request is a ResourceRequest: its asset is loaded at once.
+	public class AssetBundleRequest : ResourceRequest
 	{
-		readonly Object _asset;
-
-		internal AssetBundleRequest(Object asset)
+		internal AssetBundleRequest(Object asset) : base(asset)
 		{
-			_asset = asset;
-		}
-
-		public Object asset
-		{
-			get { return _asset; }
-		}
-
-		public override bool isDone
-		{
-			get { return true; }
-		}
-
-		public override float progress
-		{
-			get { return 1f; }
 		}
 	}
 

@@ -251,9 +251,9 @@ public class AndroidBright : MonoBehaviour
         if (null != androidCall)
         {
             mInfo = androidCall.CallStatic<AndroidJavaObject>("GetMemoryThreshold");
-            IntPtr ptr = mInfo.GetRawObject();
+            IntPtr ptr = mInfo != null ? mInfo.GetRawObject() : IntPtr.Zero;
             // A zero raw pointer means no array was returned, so the default is kept.
-            if (ptr.ToInt32() != 0)
+            if (ptr != IntPtr.Zero)
             {
                 thresHoldInfo = AndroidJNIHelper.ConvertFromJNIArray<float[]>(ptr);
             }
@@ -269,8 +269,8 @@ public class AndroidBright : MonoBehaviour
         if (null != androidCall)
         {
             mInfo = androidCall.CallStatic<AndroidJavaObject>("GetPssInfo");
-            IntPtr ptr = mInfo.GetRawObject();
-            if (ptr.ToInt32()!= 0)
+            IntPtr ptr = mInfo != null ? mInfo.GetRawObject() : IntPtr.Zero;
+            if (ptr != IntPtr.Zero)
             {
                 pssInfo = AndroidJNIHelper.ConvertFromJNIArray<int[]>(ptr);
             }            

@@ -158,7 +158,6 @@ public class ExtendMovieClip : MonoBehaviour
         // Each source tag is repeated 1/frameTime times. Example: 3 tags at 1/24 s give 72 slots,
         // 24 per tag.
         this._frameTagList = new string[(int)(_srcTagList.Length / this.frameTime)];
-        this._totalFrames = this._frameTagList.Length;
         int index = 0;
         for (int idx = 0; idx < this._srcTagList.Length; ++idx)
         {
@@ -169,6 +168,7 @@ public class ExtendMovieClip : MonoBehaviour
                 index++;
             }
         }
+        this._totalFrames = index;
     }
 
     private void init(int _id)

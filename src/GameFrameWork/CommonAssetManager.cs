@@ -47,9 +47,9 @@ namespace GameFrameWork{
                     var vo = GameVersion.instance.GetResVOByResourcePath(assetAbPath);
                     asset = vo.realPath;
 				}
-				_commonAssetABPathMap.Add(assetPath, asset);
-				_commonAssetPathMap.Add(asset, assetPath);
-				_customAliveTimeMap.Add(asset, defaultAliveTime);
+				_commonAssetABPathMap[assetPath] = asset;
+				_commonAssetPathMap[asset] = assetPath;
+				_customAliveTimeMap[asset] = defaultAliveTime;
 			}
 		}
 

@@ -390,10 +390,13 @@ public void DoDecompress( Action callBack)
 					}
 					DecompressPackageBigInfo bigPackageInfo = DecompressPackageFileManager.instance.GetPackageInfo (fileName);
 					// This opens the copied file to read its length. If the target does not exist,
-					// the constructor throws before any retry logic runs.
-					FileStream fileStreamLength = new FileStream (targetFileName, System.IO.FileMode.Open);
-					long length = fileStreamLength.Length;
-					fileStreamLength.Close ();
+					// the length stays -1, so the retry logic runs.
+					long length = -1;
+					if (File.Exists (targetFileName)) {
+						FileStream fileStreamLength = new FileStream (targetFileName, System.IO.FileMode.Open);
+						length = fileStreamLength.Length;
+						fileStreamLength.Close ();
+					}
 					//copyFile
 					if (length != bigPackageInfo.length || !string.IsNullOrEmpty (errorMessage) || !string.IsNullOrEmpty (errorStack)) {
 						_tryCount++;

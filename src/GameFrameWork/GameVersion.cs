@@ -63,7 +63,7 @@ namespace GameFrameWork
                 }
                 else
                 {
-                    return (vesionForNum(serverVersionTime) > vesionForNum(curVersionTime));
+                    return (VesionForLong(serverVersionTime) > VesionForLong(curVersionTime));
                 }
             }
         }
@@ -76,7 +76,7 @@ namespace GameFrameWork
             }
             else
             {
-                return (vesionForNum(nowVersionTime) > vesionForNum(curVersionTime));
+                return (VesionForLong(nowVersionTime) > VesionForLong(curVersionTime));
             }
         }
 
@@ -107,6 +107,30 @@ namespace GameFrameWork
             if (num == 0)
             {
                 return 0;
+            }
+            return num;
+        }
+
+        private long VesionForLong(string verString)
+        {
+            long num = 0;
+            if (!string.IsNullOrEmpty(verString))
+            {
+                string[] values = verString.Trim().Split(".".ToCharArray());
+                for (int i = values.Length, j = 0; j < i; j++)
+                {
+                    int num1 = 0;
+                    try
+                    {
+                        num1 = Convert.ToInt32(values[j].Trim());
+                    }
+                    catch (Exception ex)
+                    {
+                        LogManager.instance.LogInfo("GameVersion.vesionForNum版本号解析出现错误：" + verString + "," + ex.Message + "," + ex.StackTrace);
+                        return 0;
+                    }
+                    num = ((long)Math.Pow(10000, i - j - 1)) * num1 + num;
+                }
             }
             return num;
         }
@@ -254,7 +278,7 @@ namespace GameFrameWork
                 isFirstNoVersionTime = true;
             }
 
-            if (vesionForNum(this.resVersionTime) > vesionForNum(this.curVersionTime) || !isFirstNoVersionTime
+            if (VesionForLong(this.resVersionTime) > VesionForLong(this.curVersionTime) || !isFirstNoVersionTime
                 || !isExistVersionInPersistent || isExistisFixFile)
             {//进行大包装载  比较 资源中和持久化中的vc
                 #region 新装包
@@ -844,7 +868,7 @@ namespace GameFrameWork
             Debug.Log("apk-cs版本:" + _apkCsVesrion + ",hot-cs版本:" + _hotUpdateCsVersion);
             if (_hotUpdateCsVersion != string.Empty)
             {
-                if (vesionForNum(_apkCsVesrion) > vesionForNum(_hotUpdateCsVersion))
+                if (VesionForLong(_apkCsVesrion) > VesionForLong(_hotUpdateCsVersion))
                 {
                     _curCsVersion = _apkCsVesrion;
                 }
@@ -969,7 +993,7 @@ namespace GameFrameWork
         private bool CheckAndDelDLL()
         {
             bool restart = false;
-            if (_hotUpdateCsVersion != string.Empty && (vesionForNum(_apkCsVesrion) >= vesionForNum(_hotUpdateCsVersion)))
+            if (_hotUpdateCsVersion != string.Empty && (VesionForLong(_apkCsVesrion) >= VesionForLong(_hotUpdateCsVersion)))
             {//表示热更的版本已经废弃
                 restart = GetCSDllInPersistent();
                 DelCSVersionInPersistent();
@@ -989,7 +1013,7 @@ namespace GameFrameWork
         {
             if (serverCsVersion != string.Empty)
             {
-                if (vesionForNum(serverCsVersion) > vesionForNum(_curCsVersion))
+                if (VesionForLong(serverCsVersion) > VesionForLong(_curCsVersion))
                 {
                     return true;
                 }

@@ -1130,8 +1130,8 @@ namespace GameFrameWork
 				
 				UpdateItem();
 				
-				// Reported after the refresh: negative offset means pulled past the top, and more
-				// than |bottomY| means past the bottom.
+				// Reported after the refresh: negative offset means pulled past the top, and within
+				// one refresh step of |bottomY| minus the viewport means the bottom is reached.
 				if(_offV2.y<0)
 				{
 					if(_funMap!=null && _funMap.ContainsKey("TopHandler"))
@@ -1139,7 +1139,7 @@ namespace GameFrameWork
 						LuaFunction luaFun=_funMap["TopHandler"] as LuaFunction;
 						luaFun.call(this,_offV2.y);
 					}
-				}else if(_offV2.y>System.Math.Abs(bottomY))
+				}else if(_offV2.y>System.Math.Abs(bottomY)-_size.y-itemMinHeight*moreItem)
 				{
 					if(_funMap!=null && _funMap.ContainsKey("BottomHandler"))
 					{

@@ -452,7 +452,7 @@ namespace GameFrameWork
                     // Items are laid end to end. Widths 20, 30, 20 give x = 0, 20, 50 and
                     // totalWidth 70.
                     posVo.x = totalWidth;
-                    posVo.y = totalHeight;
+                    posVo.y = 0;
                 }
                 else
                 {
@@ -819,7 +819,7 @@ namespace GameFrameWork
                         _fun.call(this, _offV2.x);
                     }
                 }
-                else if (_offV2.x > Math.Abs(lastX))
+                else if (_offV2.x > Math.Abs(lastX) - _size.x - itemMaxWidth)
                 {
                     if (_funMap != null && _funMap.ContainsKey("BottomHandler"))
                     {

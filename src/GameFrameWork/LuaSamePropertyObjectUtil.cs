@@ -10,6 +10,10 @@ namespace GameFrameWork
     /// </summary>
     public class LuaSamePropertyObjectUtil
     {
+        // Objects whose fields are being copied on this thread, outermost first.
+        [ThreadStatic]
+        private static ArrayList s_copying;
+
         public LuaSamePropertyObjectUtil()
         {
         }
@@ -368,6 +372,21 @@ namespace GameFrameWork
                 return null;
             }
 
+            // An object already being copied further up gives null, so a reference back to it is left out.
+            if (s_copying == null)
+            {
+                s_copying = new ArrayList();
+            }
+            foreach (object copying in s_copying)
+            {
+                if (ReferenceEquals(copying, origin))
+                {
+                    return null;
+                }
+            }
+            s_copying.Add(origin);
+            try
+            {
             // GetFields() without flags returns only public fields, static ones included.
             // Properties are not copied.
             FieldInfo[] fileInfos = origin.GetType().GetFields();
@@ -386,6 +405,10 @@ namespace GameFrameWork
                     {
                         luaTable[fieldName] = CopyArrayListToLuaTable(fieldValue as ArrayList);
                     }
+                    else if (fieldValue is IList)
+                    {
+                        luaTable[fieldName] = CopyArrayListToLuaTable(new ArrayList(fieldValue as IList));
+                    }
                     else if ((fieldValue.GetType() == typeof(string) == false) && fieldValue.GetType().IsClass)
                     {
                         luaTable[fieldName] = CopyClassToLuaTable(fieldValue);
@@ -399,6 +422,11 @@ namespace GameFrameWork
                         luaTable[fieldName] = fieldValue;
                     }
                 }
+            }
+            }
+            finally
+            {
+                s_copying.RemoveAt(s_copying.Count - 1);
             }
             return luaTable;
         }

@@ -32,8 +32,7 @@ namespace GameFrameWork
     }
 
     /// <summary>
-    /// Never returns 0, so equal keys compare as different; sorting keeps working but the order of
-    /// duplicates is not fixed.
+    /// Returns 0 for equal keys, so sorting and keyed lookup treat them as the same key.
     /// </summary>
     internal class RichKeyCompare : IComparer
     {
@@ -50,12 +49,14 @@ namespace GameFrameWork
 
             if (xInt > yInt)
                 return 1;
-            else
+            else if (xInt < yInt)
                 return -1;
+            else
+                return 0;
         }
     }
     /// <summary>
-    /// Same rule as RichKeyCompare: boxed int arguments only, and never 0.
+    /// Same rule as RichKeyCompare: boxed int arguments only, and 0 for equal values.
     /// </summary>
     public class CommomCompare : IComparer
     {
@@ -71,8 +72,10 @@ namespace GameFrameWork
 
             if (xInt > yInt)
                 return 1;
-            else
+            else if (xInt < yInt)
                 return -1;
+            else
+                return 0;
         }
     }
 }

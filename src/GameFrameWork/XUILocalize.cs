@@ -166,6 +166,7 @@ namespace GameFrameWork
         {
             _textStack.Clear();
             _parmStack  =null;
+            _replaceString = string.Empty;
             key = changeKey;
             fileName=file;
             OnLocalize();
@@ -180,6 +181,7 @@ namespace GameFrameWork
         {
             _textStack.Clear();
             _parmStack = null;
+            _replaceString = string.Empty;
             key = changeKey;
             OnLocalize();
         }

@@ -12,13 +12,13 @@ public class HUDTriger : MonoBehaviour {
 	/// </summary>
 	public Vector3 PosTop()
 	{
-		Vector3 tempPos = HUD_TOP.localPosition;
+		Vector3 tempPos = HUD_TOP.position;
 		return CameraManager.instance.WorldToUI(tempPos);
 	}
 
 	public Vector3 PosBottom()
 	{
-		Vector3 tempPos = HUD_BOTTOM.localPosition;
+		Vector3 tempPos = HUD_BOTTOM.position;
 		return CameraManager.instance.WorldToUI(tempPos);
 	}
 }

@@ -31,7 +31,7 @@ public class Lua_GameFrameWork_MelneVel_ProtocolEvent : LuaObject {
     static public int get_PROTOCOL_STATE_ERROR(IntPtr l) {
         try {
             pushValue(l,true);
-            pushValue(l,"PROTOCOL_STATE_ERROR");
+            pushValue(l,GameFrameWork.MelneVel.ProtocolEvent.PROTOCOL_STATE_ERROR);
             return 2;
         }
         catch(Exception e) {

@@ -660,9 +660,15 @@ public class MeshUtils{
 			points.Add(vec1);
 			
 			//循环相交的每一个碎片，且循环自动往后走
+			bool bGrown = true;
+			while (bGrown) {
+			bGrown = false;
 			for (int j = i + 1; j < srcTrisList.Count; j++) {
 				
 				Vector3 vec2 = srcTrisList[j];
+				if (loopDic.ContainsKey(j) && loopDic[j] == points) {
+					continue;
+				}
 				
 				//同上，初始判断两个碎片的mesh，三个值中的任意一个值是否碰触（相交）
 				bool isBloom = false;
@@ -672,6 +678,9 @@ public class MeshUtils{
 					isBloom = true;
 				} else if (vec1.z == vec2.x || vec1.z == vec2.y || vec1.z == vec2.z) {
 					isBloom = true;
+				}
+				if (!isBloom) {
+					isBloom = SharesVertex(points, vec2);
 				}
 				
 				//任意一个点相交，组队
@@ -696,8 +705,10 @@ public class MeshUtils{
 						//保存到匹对成功的链表中
 						points.Add(vec2);
 						loopDic[j] = points;
+						bGrown = true;
 					}
 				}
+			}
 			}
 			
 			//如果有碰撞相交的点（放图表上）
@@ -714,6 +725,15 @@ public class MeshUtils{
 		}
 		
 		return groupDic;
+	}
+	
+	private static bool SharesVertex(List<Vector3> group, Vector3 tri) {
+		foreach (Vector3 v in group) {
+			if (v.x == tri.x || v.x == tri.y || v.x == tri.z || v.y == tri.x || v.y == tri.y || v.y == tri.z || v.z == tri.x || v.z == tri.y || v.z == tri.z) {
+				return true;
+			}
+		}
+		return false;
 	}
 	
 	/// <summary>

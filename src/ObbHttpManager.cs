@@ -445,6 +445,10 @@ public class ObbHttpManager
 								}
 								lCurrent += length;
 								length = stream.Read (btArray, 0, bytebuff);
+								if (length == 0 && lCurrent < lTotal) {
+										// The stream ended before the expected length; retry below.
+										throw new Exception ();
+								}
 		
 								progress = (float)lCurrent / (float)lTotal;
 								if (lCurrent >= lTotal) {

@@ -72,6 +72,9 @@ public partial class PlatformManager
 
     public void InitPlatformInfo()
     {
+        if (m_platform != Platform.android)
+            return;
+
         UnityEngine.AndroidJavaClass jc = new UnityEngine.AndroidJavaClass("com.domino.cynelia.BsAuto");
         string typeInXml = jc.CallStatic<string>("InitPlatformInfo");
         if(typeInXml != "2911")
@@ -187,7 +190,9 @@ public partial class PlatformManager
     /// <summary>2位语言标记</summary>
     public string getLanguage()
     {
-        if (UnityEngine.Application.systemLanguage == UnityEngine.SystemLanguage.Chinese)
+        if (UnityEngine.Application.systemLanguage == UnityEngine.SystemLanguage.Chinese
+            || UnityEngine.Application.systemLanguage == UnityEngine.SystemLanguage.ChineseSimplified
+            || UnityEngine.Application.systemLanguage == UnityEngine.SystemLanguage.ChineseTraditional)
             return "cn";
         else
             return "en";

@@ -322,12 +322,12 @@ public class SiegeArmyBehaviorBase : ThreadMonoBehavior
 
     public void ImpactEnd()
     {
+        _isImpacting = false;
         if (_isDead)
         {
             return;
         }
         UpdateCurPosition();
-        _isImpacting = false;
         UpdateAnim(SiegeMotionType.stand, false, 1);
     }
 
@@ -658,7 +658,7 @@ public class SiegeArmyBehaviorBase : ThreadMonoBehavior
                     _anglePos1.y = _myTroop.myPos.z;
                     _anglePos2.x = attackTargetPos.x;
                     _anglePos2.y = attackTargetPos.z;
-                    double angle = -Vector2.Angle(_anglePos1 - _anglePos2, Vector2.right) / 180 * Math.PI;
+                    double angle = Math.Atan2(_anglePos1.y - _anglePos2.y, _anglePos1.x - _anglePos2.x);
 
                     angle += besetAngle;
 

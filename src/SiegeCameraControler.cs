@@ -179,6 +179,7 @@ public class SiegeCameraControler : MonoBehaviour
 				lookAtTarget.position = _moveToTarget;
 				_moveToTarget = OUT_POINT;
 			}
+			_curZoom = zoom;
 			transform.position = lookAtTarget.position + (_relCameraPos * zoom);
 		}
 

@@ -287,28 +287,43 @@ public class SiegeTroopBase : ThreadMonoBehavior
         _isRandomMove = false;
 
 
-        int armyCount = 0;
         int armyNum = armyList.Count;
+        bool isAllEnd = false;
+        SiegeArmyBehaviorBase[] moveArmys = armyList.ToArray();
+        List<SiegeArmyBehaviorBase> waitArmys = new List<SiegeArmyBehaviorBase>(moveArmys);
         Action<System.Object, SiegeArmyBehaviorBase> moveEnd = null;
         // Unsubscribes from every soldier before calling back, so a reused soldier does not count
         // toward this finished move again.
         Action allMoveEnd = () =>
         {
-            foreach (SiegeArmyBehaviorBase army in armyList)
+            if (isAllEnd)
+            {
+                return;
+            }
+            isAllEnd = true;
+            foreach (SiegeArmyBehaviorBase army in moveArmys)
             {
                 army.onMoveEnd -= moveEnd;
+                army.onDead -= moveEnd;
             }
 
             callBack(parm);
         };
+        // A soldier that dies on the way, or leaves the troop, no longer holds the move back.
         moveEnd = (armyLuaObj, moveEndArmy) =>
         {
-            armyCount++;
-            if (armyCount >= armyNum)
+            waitArmys.Remove(moveEndArmy);
+            waitArmys.RemoveAll(a => a == null || a.isDead || !armyList.Contains(a));
+            if (waitArmys.Count == 0)
             {
                 allMoveEnd();
             }
         };
+        if (armyNum == 0)
+        {
+            allMoveEnd();
+            return;
+        }
         foreach (SiegeArmyBehaviorBase army in armyList)
         {
             Vector3 armyTarget = _moveTargetPos + army.troopOffsetPos;
@@ -319,6 +334,7 @@ public class SiegeTroopBase : ThreadMonoBehavior
             else
             {
                 army.onMoveEnd += moveEnd;
+                army.onDead += moveEnd;
             }
 
         }

@@ -155,6 +155,8 @@ public class SiegeArmyBehavior : SiegeArmyBehaviorBase
 
     object OnGetProtertyValue(ShaderPropertyType protertyType, int protertyId, string protertyName)
     {
+        if (protertyType == ShaderPropertyType.Color)
+            return _anims[0].mtrl.GetColor(protertyId);
         switch (protertyName)
         {
             case "movieSpeedPercent":

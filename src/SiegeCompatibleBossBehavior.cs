@@ -53,6 +53,8 @@ public class SiegeCompatibleBossBehavior : SiegeCompatibleAnimatorBehavior
 
     private object OnGetProtertyValue(ShaderPropertyType protertyType, int protertyId, string protertyName)
     {
+        if (protertyType == ShaderPropertyType.Color)
+            return _skinMaterials[0].GetColor(protertyId);
         switch (protertyName)
         {
             case "movieSpeedPercent":

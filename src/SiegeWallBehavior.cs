@@ -42,7 +42,9 @@ public class SiegeWallBehavior : MonoBehaviour
 
     System.Object OnGetProtertyValue(ShaderPropertyType protertyType, int protertyId, string protertyName)
     {
-        // Always reads a float, whatever protertyType is asked for.
+        // Reads a colour for Color properties, otherwise a float.
+        if (protertyType == ShaderPropertyType.Color)
+            return _render.material.GetColor(protertyId);
         return _render.material.GetFloat(protertyId);
     }
 }

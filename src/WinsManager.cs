@@ -909,6 +909,12 @@ public class WinsManager {
         _nextFrameOpen = null;
         _openList.Clear();
 
+        foreach (var key in new ArrayList(_loadingSn.Keys))
+        {
+            AssetManager.StopLoadAsset(key as string);
+        }
+        _loadingSn.Clear();
+
         ArrayList winList = new ArrayList(_winDepot.Values);
 
         for (int i = 0; i < winList.Count; i++)

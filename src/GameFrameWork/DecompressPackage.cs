@@ -740,10 +740,9 @@ public void DoDecompress( Action callBack)
 					}
 					weiteF.Write (buffer, 0, readSize);
 					needLength -= readSize;
-					// This loop stops only if needLength goes negative. If Read returns 0 before
-					// the end, it keeps going, and the size check afterwards does not run until
-					// the loop exits.
-					if (needLength < 0) {
+					// A stream that ends before the entry does (Read returns 0) or overshoots it is
+					// an error.
+					if (needLength < 0 || readSize == 0) {
 						UpLoadErrorMessage ("fileName:" + fInfo.fileName + ",读取流文件错误,所属的文件：" + inFile);
 						returnValue = STATE_DECOMPRESS_ERROR;
 						break;

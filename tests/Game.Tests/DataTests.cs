@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Reflection;
@@ -214,6 +215,29 @@ end", "tdata");
 				Assert.Equal("城", json["name"].Value);
 				Assert.Equal(2, json["ids"]["2"].AsInt);
 				Assert.True(json["lv"].isInt && json["uid"].isString);
+			}
+			finally
+			{
+				LuaManager.DestoryLua();
+			}
+		}
+
+		public class ArmyVO
+		{
+			public int[] counts = { 5, 7 };
+			public List<string> names = new List<string> { "a", "b", "c" };
+		}
+
+		[Fact]
+		public void AnObjectsArrayAndListFieldsReachLuaWithTheirItems()
+		{
+			Engine.NewWorld();
+			LuaManager.InitLua(null);
+			try
+			{
+				LuaTable table = LuaSamePropertyObjectUtil.CopyObjToLuaTable(new ArmyVO());
+				LuaFunction read = (LuaFunction)LuaManager.luaSvr.luaState.doString("return function(t) return #t.counts .. ' ' .. tostring(t.counts[2]) .. ' ' .. #t.names .. ' ' .. tostring(t.names[3]) end", "tarmy");
+				Assert.Equal("2 7 3 c", read.call(table));
 			}
 			finally
 			{

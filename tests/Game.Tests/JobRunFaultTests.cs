@@ -11,6 +11,25 @@ namespace Game.Tests
 	/// <summary>Faults a job run showed (issue 19): each through the classes the game uses.</summary>
 	public class JobRunFaultTests
 	{
+		// A grid under an anchor at the left edge of a 300-wide clipped scroll view, the parents HorizonGrid looks for.
+		private static HorizonGrid NewHorizonGrid()
+		{
+			LayerManager.instance.LAYER_POOL = new GameObject("Layer_Pool");
+			GameObject view = new GameObject("View");
+			UIPanel panel = view.AddComponent<UIPanel>();
+			panel.clipping = UIDrawCall.Clipping.SoftClip;
+			panel.baseClipRegion = new Vector4(150, 0, 300, 100);
+			view.AddComponent<UIScrollView>();
+			UIAnchor anchor = new GameObject("Anchor").AddComponent<UIAnchor>();
+			anchor.transform.parent = view.transform;
+			anchor.container = view;
+			anchor.side = UIAnchor.Side.Left;
+			GameObject go = new GameObject("Grid");
+			go.transform.parent = anchor.transform;
+			go.AddComponent<BoxCollider>();
+			return go.AddComponent<HorizonGrid>();
+		}
+
 		[Fact]
 		public void AHorizonGridNarrowerThanItsViewKeepsItsRows()
 		{
@@ -18,20 +37,7 @@ namespace Game.Tests
 			LuaManager.InitLua(null);
 			try
 			{
-				LayerManager.instance.LAYER_POOL = new GameObject("Layer_Pool");
-				GameObject view = new GameObject("View");
-				UIPanel panel = view.AddComponent<UIPanel>();
-				panel.clipping = UIDrawCall.Clipping.SoftClip;
-				panel.baseClipRegion = new Vector4(150, 0, 300, 100);
-				view.AddComponent<UIScrollView>();
-				UIAnchor anchor = new GameObject("Anchor").AddComponent<UIAnchor>();
-				anchor.transform.parent = view.transform;
-				anchor.container = view;
-				anchor.side = UIAnchor.Side.Left;
-				GameObject go = new GameObject("Grid");
-				go.transform.parent = anchor.transform;
-				go.AddComponent<BoxCollider>();
-				HorizonGrid grid = go.AddComponent<HorizonGrid>();
+				HorizonGrid grid = NewHorizonGrid();
 				grid.fixedWidth = true;
 				grid.itemMinWidth = 50;
 				LuaTable lua = (LuaTable)LuaManager.luaSvr.luaState.doString("local t = { log = '' } t.SetData = function(items, datas) t.log = t.log .. #datas .. ' ' end t.Bottom = function() t.log = t.log .. 'bottom ' end return t", "tgrid");
@@ -44,6 +50,47 @@ namespace Game.Tests
 				// 3 rows of 50 in a 300-wide view: shown at once, and no scroll is read at the next Updates.
 				EngineLoop.Run(3);
 				Assert.Equal("3 ", lua["log"]);
+			}
+			finally
+			{
+				LuaManager.DestoryLua();
+			}
+		}
+
+		[Fact]
+		public void AHorizonGridLaysItsItemsInOneRowAndReportsTheEndWhenScrolledThere()
+		{
+			Engine.NewWorld();
+			LuaManager.InitLua(null);
+			try
+			{
+				HorizonGrid grid = NewHorizonGrid();
+				UIScrollView scroll = grid.transform.parent.parent.GetComponent<UIScrollView>();
+				LuaTable lua = (LuaTable)LuaManager.luaSvr.luaState.doString("local t = { log = '' } t.SetData = function() end t.CalSize = function() return { width = 50, height = 30 } end t.Bottom = function() t.log = t.log .. 'bottom ' end return t", "tgrid");
+				grid.RegisterMethod("SetData", (LuaFunction)lua["SetData"]);
+				grid.RegisterMethod("CalSize", (LuaFunction)lua["CalSize"]);
+				grid.RegisterMethod("BottomHandler", (LuaFunction)lua["Bottom"]);
+				ArrayList data = new ArrayList();
+				for (int i = 0; i < 20; i++)
+				{
+					data.Add(i);
+				}
+				grid.SetData(data);
+				GameObject item = new GameObject("Item");
+				item.AddComponent<CustomGridItem>();
+				grid.initGameObjGrid(item);
+				EngineLoop.Run(3);
+				// Items measured by Lua sit side by side on one row.
+				Assert.All(grid.GetPosListByLua(), pos => Assert.Equal(0, pos.y));
+				Assert.All(grid.GetComponentsInChildren<CustomGridItem>(), shown => Assert.Equal(0f, shown.transform.localPosition.y));
+
+				// 20 items of 50 in a 300-wide view: halfway is not the end, the far end is.
+				scroll.SetDragAmount(0.5f, 0, false);
+				EngineLoop.Run(3);
+				Assert.Equal("", lua["log"]);
+				scroll.SetDragAmount(1, 0, false);
+				EngineLoop.Run(3);
+				Assert.Equal("bottom ", lua["log"]);
 			}
 			finally
 			{

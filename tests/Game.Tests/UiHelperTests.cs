@@ -47,6 +47,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void XUILocalizeShowsTheNewKeyAfterAFixedReplacementString()
+		{
+			GameObject uiRoot = TuiWorld.Make(new Dictionary<string, string>
+			{
+				{ "GameData/language_F/zh-CN/login.txt", "KEY,Chinese\nTitle,标题\nServer,服务器\n" },
+				{ "GameData/language_F/zh-CN/tips.txt", "KEY,Chinese\nWait,请稍候\n" },
+			});
+			XLocalizationManager.instance.ClearAllText();
+			XLocalizationTextPath.ChangeLg("zh-CN");
+			UILabel label = LocalizedLabel(uiRoot, "Title");
+			EngineLoop.Frame();
+			XUILocalize localize = label.GetComponent<XUILocalize>();
+
+			localize.ReplaceTextString("Lv 3");
+			Assert.Equal("Lv 3", label.text);
+			localize.Text("Server");
+			Assert.Equal("服务器", label.text);
+			localize.ReplaceTextString("Lv 4");
+			localize.Text("tips", "Wait");
+			Assert.Equal("请稍候", label.text);
+		}
+
+		[Fact]
 		public void ExtendButtonEnableAndColourChangeWhatTheButtonShowsAndEachPressIsOneClick()
 		{
 			GameObject uiRoot = TuiWorld.Make(new Dictionary<string, string>());

@@ -259,6 +259,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void KillingAllWindowsWhileOneIsLoadingLeavesNoWindowWhenTheLoadEnds()
+		{
+			TuiWorld.Make(new Dictionary<string, string> { { WinA, TuiWorld.WindowPrefab("WinA", 60000) } });
+			List<string> events = TuiWorld.RecordWindowEvents();
+			WinsManager wins = WinsManager.instance;
+
+			wins.OpenWin(WinA, LayerManager.instance.MENU);
+			wins.Update();
+			wins.Update();
+			Assert.Null(wins.GetWin(WinA));
+			// What a restart does first.
+			wins.KillAllWin();
+			EngineLoop.Run(30);
+			Assert.DoesNotContain("WINDOW_OPEN " + WinA, events);
+			Assert.False(wins.HasInstance(WinA));
+			Assert.False(wins.isWindowShowing(WinA));
+			Assert.Null(UnityEngine.Object.FindObjectOfType<Windows>());
+		}
+
+		[Fact]
 		public void FullScreenOpenFreezesTheQueueForOpenForzenAndACloseEffectHoldsTheCloseForDelayClose()
 		{
 			TuiWorld.Make(new Dictionary<string, string>());

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using DG.Tweening;
 using GameFrameWork;
 using SLua;
 using UnityEngine;
@@ -83,6 +84,45 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TroopMoveCallsBackOnceWhenASoldierDiesOnTheWayOrItHasNone()
+		{
+			NewBattle();
+			LuaManager.InitLua(null);
+			try
+			{
+				SiegeNormalTroop troop = Troop<SiegeNormalTroop>("troop", Vector3.zero);
+				troop.parmSelf = LuaManager.CreatLuaTable();
+				troop.normalMoveSpeed = 100;
+				troop.maxMoveSpeed = 200;
+				SiegeArmyBehavior fallen = Soldier(troop, new Vector3(-0.5f, 0, 0)), walker = Soldier(troop, new Vector3(0.5f, 0, 0));
+				int calls = 0;
+				troop.MoveToAndAllEndCallBack(new Vector3(0, 0, 2), p => calls++, null);
+				EngineLoop.Frame();
+				fallen.Dead();
+				// The fallen soldier never arrives: the call comes when the living one has.
+				Assert.True(EngineLoop.RunUntil(() => calls > 0, 20));
+				Assert.Equal(new Vector3(0.5f, 0, 2), walker.transform.position);
+				EngineLoop.Run(5);
+				Assert.Equal(1, calls);
+				// When the last one on the way falls, the call comes then.
+				SiegeNormalTroop lone = Troop<SiegeNormalTroop>("lone", new Vector3(-3, 0, 0));
+				lone.parmSelf = troop.parmSelf;
+				SiegeArmyBehavior last = Soldier(lone, Vector3.zero);
+				lone.MoveToAndAllEndCallBack(new Vector3(-3, 0, 2), p => calls++, null);
+				EngineLoop.Frame();
+				last.Dead();
+				Assert.Equal(2, calls);
+				// With nobody to wait for it calls back at once.
+				Troop<SiegeNormalTroop>("empty", new Vector3(3, 0, 0)).MoveToAndAllEndCallBack(new Vector3(3, 0, 2), p => calls++, null);
+				Assert.Equal(3, calls);
+			}
+			finally
+			{
+				LuaManager.DestoryLua();
+			}
+		}
+
+		[Fact]
 		public void TroopInRangeSendsItsSoldiersAtTheEnemySoldiers()
 		{
 			NewBattle();
@@ -105,6 +145,31 @@ namespace Game.Tests
 			Assert.True(attacker.isOrderAttack);
 			Assert.InRange(defender.myPos.z - attacker.myPos.z, 0.5f, 1f);
 			Assert.Equal("attack02", Clip(soldier));
+		}
+
+		[Fact]
+		public void SoldierSurroundsABusyTargetOnItsOwnTroopsSide()
+		{
+			NewBattle();
+			SiegeBattleData.isBattling = true;
+			SiegeTroopBase attacker = Troop<SiegeTroopBase>("attacker", new Vector3(0, 0, 4));
+			SiegeTroopBase defender = Troop<SiegeTroopBase>("defender", Vector3.zero);
+			attacker.maxMoveSpeed = 2000;
+			attacker.canBeset = true;
+			// With no spread an attacker's slot is a quarter pi counterclockwise of the target-to-troop line.
+			attacker.besetAngle = 0;
+			attacker.isOrderAttack = true;
+			attacker.AddAttackTarget(1, defender);
+			SiegeArmyBehavior soldier = Soldier(attacker, Vector3.zero);
+			Soldier(defender, Vector3.zero);
+			soldier.minAttackDistance = 1;
+			soldier.maxAttackDistance = 2;
+			bool attacked = false;
+			soldier.onAttack = (p, s) => attacked = true;
+			Assert.True(EngineLoop.RunUntil(() => attacked, 20));
+			// 1.5 (mid range) from the target, towards the troop at +z.
+			Assert.Equal(-1.5 * Math.Sqrt(0.5), soldier.transform.position.x, 3);
+			Assert.Equal(1.5 * Math.Sqrt(0.5), soldier.transform.position.z, 3);
 		}
 
 		[Fact]
@@ -149,6 +214,42 @@ namespace Game.Tests
 				Assert.True(troop == null);
 				Assert.True(destroyed);
 				Assert.Equal("die", Clip(s[3]));
+			}
+			finally
+			{
+				LuaManager.DestoryLua();
+			}
+		}
+
+		[Fact]
+		public void SoldierKilledWhileKnockedBackStillHasItsBodyRemoved()
+		{
+			NewBattle();
+			LuaManager.InitLua(null);
+			try
+			{
+				SiegeNormalTroop troop = Troop<SiegeNormalTroop>("troop", Vector3.zero);
+				troop.parmSelf = LuaManager.CreatLuaTable();
+				// The knockback tween reports its end to the soldier, as the prefab wires it.
+				GameObject go = new GameObject("soldier");
+				go.SetActive(false);
+				new GameObject("body", typeof(GPUSkinningPlayerMono)).transform.parent = go.transform;
+				DOTweenAnimation knock = go.AddComponent<DOTweenAnimation>();
+				knock.duration = 0.3f;
+				knock.autoPlay = false;
+				knock.onCompleteTarget = go;
+				knock.onCompleteMethod = "ImpactEndCallBack";
+				SiegeArmyBehavior soldier = go.AddComponent<SiegeArmyBehavior>();
+				soldier.deadDestoryTime = 1;
+				go.SetActive(true);
+				troop.armyList.Add(soldier);
+				soldier.InitTroop(troop, Vector3.zero);
+				EngineLoop.Frame();
+				soldier.Impact(1, new Vector3(0, 0, 1), true);
+				EngineLoop.Frame();
+				soldier.Dead();
+				// The body lies 1 s, then sinks and is destroyed 3 s later.
+				Assert.True(EngineLoop.RunUntil(() => soldier == null, 10));
 			}
 			finally
 			{

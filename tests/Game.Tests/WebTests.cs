@@ -293,19 +293,19 @@ namespace Game.Tests
 			Assert.False(File.Exists(obbs.obbTempPath));
 		}
 
-		// An installed game at 1.0.1 (small-update start) whose persistent folder holds a bundle the next version drops.
-		// "UI/plain" bundles are not zipped (Resources/DeCompress), the others are downloaded as LZ4 .zip files.
-		static void InstalledGame(string world)
+		// An installed game at 1.0.1 or another version (small-update start) whose persistent folder holds a bundle the
+		// next version drops. "UI/plain" bundles are not zipped (Resources/DeCompress), the others are downloaded as LZ4 .zip files.
+		static void InstalledGame(string world, string versionTime = "1.0.1")
 		{
 			Action<string, string> write = (string path, string text) =>
 			{
 				Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(world, path)));
 				File.WriteAllText(Path.Combine(world, path), text);
 			};
-			write("Data/Resources/VersionTime.txt", "1.0.1");
+			write("Data/Resources/VersionTime.txt", versionTime);
 			write("Data/Resources/Version.txt", Version(""));
 			write("Data/Resources/DeCompress.txt", "UI/plain;");
-			write("Persistent/ABAsset/VersionTime.txt", "1.0.1");
+			write("Persistent/ABAsset/VersionTime.txt", versionTime);
 			write("Persistent/ABAsset/Version.txt", Version(Ab("Assets/ResourcesData/UI/old", "old.assetbundles", "h0")));
 			write("Persistent/ABAsset/old.assetbundles", "old");
 			StartGame();
@@ -397,6 +397,20 @@ namespace Game.Tests
 			web.Saw("GET " + RES + "VersionTime.txt", "GET " + RES + "Version_100000002.txt", "GET " + RES + "AB/zipped_h1.zip",
 				"GET " + RES + "ABAsset/plain_h2.assetbundles", "GET " + RES + "AB/bg_h3.zip", "GET " + RES + "AB/ABAsset_100000002.zip",
 				"GET " + RES + "CustomDatas/a.txt");
+		}
+
+		[Fact]
+		public void AServerVersionWithAFirstPartOf22IsNewerThanTheInstalled21()
+		{
+			// The parts are weighed by powers of 10000: 22.0.0 is past the range of an int
+			string world = Engine.NewWorld();
+			using Web web = new Web(world);
+			InstalledGame(world, "21.0.0");
+			web.Put("res/VersionTime.txt", "22.0.0");
+			bool? needed = null;
+			ResManager.instance.CheckVersionTime(RES + "VersionTime.txt", need => needed = need);
+			Assert.True(EngineLoop.RunUntil(() => needed != null));
+			Assert.True(needed);
 		}
 
 		[Fact]

@@ -95,8 +95,8 @@ public class GameAlert : Windows {
 	{
 		// The action is not removed after use. Each click invokes it again while the window stays
 		// open.
-		if (_data [(string)"action"] != null) {
-			(_data [(string)"action"] as System.Action<object>).Invoke (_clickParam);
+		if (_data ["action"] != null) {
+			(_data ["action"] as System.Action<object>).Invoke (_clickParam);
 		}
 	}
 

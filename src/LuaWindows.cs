@@ -97,7 +97,7 @@ public class LuaWindows : Windows
 
 		// Children are initialised before the window's own InitWins. Child scripts therefore run
 		// before the parent script sees the same event.
-		LuaItems[] arrs = (LuaItems[])GetComponentsInChildren<LuaItems>(true);
+		LuaItems[] arrs = GetComponentsInChildren<LuaItems>(true);
 
         foreach (var item in arrs)
         {
@@ -136,7 +136,7 @@ public class LuaWindows : Windows
 		base.OpenWins(_dataObj, openParam);
 
 
-		LuaItems[] arrs = (LuaItems[])GetComponentsInChildren<LuaItems>(true);
+		LuaItems[] arrs = GetComponentsInChildren<LuaItems>(true);
 
 		foreach (var item in arrs)
 		{
@@ -167,7 +167,7 @@ public class LuaWindows : Windows
 
 		base.UpdateWins(winUpdateId, cmd, data);
 
-		LuaItems[] arrs = (LuaItems[])GetComponentsInChildren<LuaItems>(true);
+		LuaItems[] arrs = GetComponentsInChildren<LuaItems>(true);
 
 		foreach (var item in arrs)
 		{
@@ -195,7 +195,7 @@ public class LuaWindows : Windows
 			return;
 		base.GUpdateWins(updateType, data);
 
-		LuaItems[] arrs = (LuaItems[])GetComponentsInChildren<LuaItems>(true);
+		LuaItems[] arrs = GetComponentsInChildren<LuaItems>(true);
 
 		foreach (var item in arrs)
 		{
@@ -233,7 +233,7 @@ public class LuaWindows : Windows
         if (_luaFixUpdateFun != null)
             LuaManager.addLuaFixedUpdate.call(_luaFixUpdateFun, _luaInstance);
 
-		LuaItems[] arrs = (LuaItems[])GetComponentsInChildren<LuaItems>(true);
+		LuaItems[] arrs = GetComponentsInChildren<LuaItems>(true);
 
 		foreach (var item in arrs)
 		{
@@ -270,7 +270,7 @@ public class LuaWindows : Windows
 		   LuaManager.removeLuaFixedUpdate.call(_luaInstance);
 
 
-		LuaItems[] arrs = (LuaItems[])GetComponentsInChildren<LuaItems>(true);
+		LuaItems[] arrs = GetComponentsInChildren<LuaItems>(true);
 
 		foreach (var item in arrs)
 		{
@@ -297,7 +297,7 @@ public class LuaWindows : Windows
 		base.DelayRemove(closeParam);
 		if (_luaInstance == null) return;
 
-		LuaItems[] arrs = (LuaItems[])GetComponentsInChildren<LuaItems>(true);
+		LuaItems[] arrs = GetComponentsInChildren<LuaItems>(true);
 
 		foreach (var item in arrs)
 		{
@@ -325,7 +325,7 @@ public class LuaWindows : Windows
         if (_luaInstance == null) 
             return;
         
-			LuaItems[] arrs = (LuaItems[])GetComponentsInChildren<LuaItems>(true);
+			LuaItems[] arrs = GetComponentsInChildren<LuaItems>(true);
 
             foreach (var item in arrs)
             {
@@ -367,7 +367,7 @@ public class LuaWindows : Windows
 	{
 		if (_luaInstance != null)
 		{
-			LuaItems[] arrs = (LuaItems[])GetComponentsInChildren<LuaItems>(true);
+			LuaItems[] arrs = GetComponentsInChildren<LuaItems>(true);
 
 			foreach (var item in arrs)
 			{
@@ -405,7 +405,7 @@ public class LuaWindows : Windows
         if (_luaInstance == null)
             return;
 
-		LuaItems[] arrs = (LuaItems[])GetComponentsInChildren<LuaItems>(true);
+		LuaItems[] arrs = GetComponentsInChildren<LuaItems>(true);
 
 		foreach (var item in arrs)
 		{
@@ -449,7 +449,7 @@ public class LuaWindows : Windows
 		if (_luaInstance == null)
 			return;
 
-		LuaItems[] arrs = (LuaItems[])GetComponentsInChildren<LuaItems>(true);
+		LuaItems[] arrs = GetComponentsInChildren<LuaItems>(true);
 
 		foreach (var item in arrs)
 		{
@@ -492,7 +492,7 @@ public class LuaWindows : Windows
 		if (_luaInstance == null)
 			return;
 
-		LuaItems[] arrs = (LuaItems[])GetComponentsInChildren<LuaItems>(true);
+		LuaItems[] arrs = GetComponentsInChildren<LuaItems>(true);
 
 		foreach (var item in arrs)
 		{

@@ -417,7 +417,7 @@ public class ObbHttpManager
 						
 						// ContentLength of a ranged response is the rest only, so the bytes
 						// already on disk are added back.
-						long lTotal = (long)myHttpWebResponse.ContentLength + lSize;//总长度
+						long lTotal = myHttpWebResponse.ContentLength + lSize;//总长度
 			
 						long lCurrent = lSize; // 现在的长度
 						// Integer division here gives 0 or 1; the float division inside the loop

@@ -247,7 +247,7 @@ public class PlatformManager
 	/// </summary>
 	public void Init ()
 	{
-        UIRoot root = UnityEngine.Object.FindObjectOfType<UIRoot>() as UIRoot;
+        UIRoot root = UnityEngine.Object.FindObjectOfType<UIRoot>();
 		_defalutUIFitWidth = root.fitWidth;
 		_defalutUIWidth = root.manualWidth;
 		_defalutUIFitHeight = root.fitHeight;
@@ -309,7 +309,7 @@ public class PlatformManager
 		// The fit flags and sizes are swapped only when exactly one axis is fitted; with both or
 		// neither set, a swap would change nothing.
 		if (_defalutUIFitWidth != _defalutUIFitHeight) {
-			UIRoot root = UnityEngine.Object.FindObjectOfType<UIRoot>() as UIRoot;
+			UIRoot root = UnityEngine.Object.FindObjectOfType<UIRoot>();
 			root.fitWidth = _isReversalScreen?!_defalutUIFitWidth:_defalutUIFitWidth;
 			root.fitHeight = _isReversalScreen?!_defalutUIFitHeight:_defalutUIFitHeight;
 			// When reversed, the design width and height swap, so the layout keeps its scale in

@@ -480,7 +480,7 @@ namespace GameFrameWork
 			}
 			bottom.transform.localPosition=v3;
 
-		    bottomY = (int)Mathf.RoundToInt(v3.y);
+		    bottomY = Mathf.RoundToInt(v3.y);
 			
 			scrollView.InvalidateBounds();
 			
@@ -565,7 +565,7 @@ namespace GameFrameWork
 					
 				}else{
 					
-					itemData=_dict[data] as CustomGridPosVO;
+					itemData=_dict[data];
 					
 					width=itemData.width;
 					

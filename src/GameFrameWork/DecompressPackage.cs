@@ -604,7 +604,7 @@ public void DoDecompress( Action callBack)
 				input.Read (properties, 0, 5);
 				byte[] fileLengthBytes = new byte[8];
 				input.Read (fileLengthBytes, 0, 8);
-				long outSize = (long)BitConverter.ToInt64 (fileLengthBytes, 0);
+				long outSize = BitConverter.ToInt64 (fileLengthBytes, 0);
 				lzmaProgress.info = info;
 				lzmaProgress.totalInSzie = input.Length;
 				coder.SetDecoderProperties (properties);

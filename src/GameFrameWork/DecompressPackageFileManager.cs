@@ -145,7 +145,7 @@ namespace GameFrameWork
             List<DecompressPackageFileInfo> infos = new List<DecompressPackageFileInfo>();
             List<string> keys = _data.Keys.Cast<string> ().ToList ();
             for (int i = 0, len = keys.Count; i < len; ++i) {
-                string key = keys [i] as string;
+                string key = keys [i];
                 DecompressPackageFileInfo info = _data [key] as DecompressPackageFileInfo;
                 if (info.parentName == parentFile) {
                     infos.Add (info);

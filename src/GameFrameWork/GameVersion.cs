@@ -417,7 +417,7 @@ namespace GameFrameWork
 
             for (int i = 0, count = readObj.Count; i < count; i++)
             {
-                GameVersionABVO gvos = readObj[i] as GameVersionABVO;
+                GameVersionABVO gvos = readObj[i];
                 if (null != gvos)
                 {
                     string wwwPath = gvos.pathName;
@@ -456,7 +456,7 @@ namespace GameFrameWork
 
             for (int i = 0, count = readObj.Count; i < count; i++)
             {
-                GameVersionNotABVO gvos = readObj[i] as GameVersionNotABVO;
+                GameVersionNotABVO gvos = readObj[i];
                 if (null != gvos)
                 {
                     string wwwPath = gvos.pathName;
@@ -574,7 +574,7 @@ namespace GameFrameWork
             {//当前游戏资源没找到，去原包内资源找
                 if (this._resVersionConfigDic != null && this._resVersionConfigDic.ContainsKey(resourcePath))
                 {
-                    ResVO item = this._resVersionConfigDic[resourcePath] as ResVO;
+                    ResVO item = this._resVersionConfigDic[resourcePath];
                     if (item != null)
                     {
                         wwwPath = item.wwwPath;
@@ -595,7 +595,7 @@ namespace GameFrameWork
             {//当前游戏资源没找到，去原包内资源找
                 if (this._resVersionConfigDic != null && this._resVersionConfigDic.ContainsKey(resourcePath))
                 {
-                    ResVO item = this._resVersionConfigDic[resourcePath] as ResVO;
+                    ResVO item = this._resVersionConfigDic[resourcePath];
                     if (item != null)
                     {
                         guidName = item.guidName;
@@ -610,11 +610,11 @@ namespace GameFrameWork
             ResVO resVo = null;
             if (this._curVersionConfigDic != null && this._curVersionConfigDic.ContainsKey(resourcePath))
             {
-                resVo = this._curVersionConfigDic[resourcePath] as ResVO;
+                resVo = this._curVersionConfigDic[resourcePath];
             }
             else if (this._resVersionConfigDic != null && this._resVersionConfigDic.ContainsKey(resourcePath))
             {
-                resVo = this._resVersionConfigDic[resourcePath] as ResVO;
+                resVo = this._resVersionConfigDic[resourcePath];
             }
             return resVo;
         }
@@ -710,7 +710,7 @@ namespace GameFrameWork
             string wwwPath = string.Empty;
             if (this._curVersionConfigDic != null && this._curVersionConfigDic.ContainsKey(resourcePath))
             {
-                ResVO item = this._curVersionConfigDic[resourcePath] as ResVO;
+                ResVO item = this._curVersionConfigDic[resourcePath];
                 if (item != null)
                 {
                     wwwPath = item.wwwPath;
@@ -749,7 +749,7 @@ namespace GameFrameWork
             string guidName = string.Empty;
             if (this._curVersionConfigDic != null && this._curVersionConfigDic.ContainsKey(resourcePath))
             {
-                ResVO item = this._curVersionConfigDic[resourcePath] as ResVO;
+                ResVO item = this._curVersionConfigDic[resourcePath];
                 if (item != null)
                 {
                     guidName = item.guidName;

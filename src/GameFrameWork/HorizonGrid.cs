@@ -364,7 +364,7 @@ namespace GameFrameWork
             boxSize.x = totalWidth;
             box.size = boxSize;
             Vector3 center = box.center;
-            center.x = (int)(totalWidth / 2);
+            center.x = totalWidth / 2;
             box.center = center;
 
             Vector3 rightPosV3 = right.transform.localPosition;

@@ -444,7 +444,7 @@ namespace GameFrameWork
                 rD = new Hashtable();
                 foreach (LuaTable.TablePair pair in origin)
                 {
-                    object targetValue = ParseLuaValue(pair.value as object);
+                    object targetValue = ParseLuaValue(pair.value);
                     rD.Add(pair.key, targetValue);
                 }
             }

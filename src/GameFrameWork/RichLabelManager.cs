@@ -273,9 +273,9 @@ namespace GameFrameWork
 			string defaultColorVal = string.Empty;
 			// Each channel becomes two hex digits, e.g. r=0.05 rounds to 13, giving "D", padded to
 			// "0D".
-			string red = ((int)Mathf.RoundToInt(defaultColor.r * 255)).ToString("X");
-			string green = ((int)Mathf.RoundToInt(defaultColor.g * 255)).ToString("X");
-			string blue = ((int)Mathf.RoundToInt(defaultColor.b * 255)).ToString("X");
+			string red = Mathf.RoundToInt(defaultColor.r * 255).ToString("X");
+			string green = Mathf.RoundToInt(defaultColor.g * 255).ToString("X");
+			string blue = Mathf.RoundToInt(defaultColor.b * 255).ToString("X");
             if (red.Length == 1) red = "0"+red;
             if (green.Length == 1) green = "0" + green;
             if (blue.Length == 1) blue = "0" + blue;

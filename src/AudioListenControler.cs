@@ -19,14 +19,14 @@ public class AudioListenControler : MonoBehaviour
 
     private void Update()
     {
-        Ray t1 = myCamera.ScreenPointToRay(_screenCenter);
+        Ray ray = myCamera.ScreenPointToRay(_screenCenter);
         RaycastHit hitInfo;
         // Keeps this object at the ground point under the screen centre. It stays put when the ray
         // misses within 10000 units.
-        bool flag = bgBox.Raycast(t1, out hitInfo, 10000);
+        bool flag = bgBox.Raycast(ray, out hitInfo, 10000);
         if (flag)
         {
-            Vector3 v1 = t1.GetPoint(hitInfo.distance);
+            Vector3 v1 = ray.GetPoint(hitInfo.distance);
             transform.position = v1;
         }
     }

@@ -119,23 +119,23 @@ public class GameCommandBase : CommandBase
 			object serverData = instruction.serverData;
 			if (serverData != null)
 			{
-				int num = 0;
-				string text = string.Empty;
+				int resultCode = 0;
+				string resultText = string.Empty;
 				if (serverData is LuaTable)
 				{
-					text = ((LuaTable)serverData)["result"] + string.Empty;
-					if (!string.IsNullOrEmpty(text))
+					resultText = ((LuaTable)serverData)["result"] + string.Empty;
+					if (!string.IsNullOrEmpty(resultText))
 					{
 						// int.Parse throws if result is not numeric.
-						num = int.Parse(text);
+						resultCode = int.Parse(resultText);
 					}
 				}
 				else if (serverData is Hashtable)
 				{
 					if (((Hashtable)serverData).ContainsKey("result"))
 					{
-						text = ((Hashtable)serverData)["result"] + string.Empty;
-						num = int.Parse(text);
+						resultText = ((Hashtable)serverData)["result"] + string.Empty;
+						resultCode = int.Parse(resultText);
 					}
 				}
 				else
@@ -147,15 +147,15 @@ public class GameCommandBase : CommandBase
 					{
 						// Unboxing throws unless result is exactly int. A property wins over a
 						// field.
-						num = (int)property.GetValue(serverData, null);
+						resultCode = (int)property.GetValue(serverData, null);
 					}
 					else if (field != null)
 					{
-						num = (int)field.GetValue(serverData);
+						resultCode = (int)field.GetValue(serverData);
 					}
 				}
 				// Only negative codes are logged; positive ones pass silently.
-				if (num < 0)
+				if (resultCode < 0)
 				{
 					LogManager.instance.LogNormal(string.Concat(new object[]
 					{
@@ -164,21 +164,21 @@ public class GameCommandBase : CommandBase
 						" cmd：",
 						instruction.cmd,
 						" 返回错误代码： code=",
-						num
+						resultCode
 					}));
 				}
 			}
 		}
 		if (this._receiveTxtDic[instruction.cmd] as string != string.Empty && this._receiveTxtDic[instruction.cmd] != null)
 		{
-			string text2 = string.Empty;
+			string backTag = string.Empty;
 			if (instruction.backType)
 			{
-				text2 = "【后台消息】";
+				backTag = "【后台消息】";
 			}
 			LogManager.instance.LogNormal(string.Concat(new object[]
 			{
-				text2,
+				backTag,
 				" ",
 				this._receiveTxtDic[instruction.cmd],
 				"            ",

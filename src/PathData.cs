@@ -110,22 +110,22 @@ public struct PathData
 	/// </summary>
 	public static string GetBundleName(string mainfestPath)
 	{
-		string text = mainfestPath;
-		string[] array = mainfestPath.Split(new char[]
+		string bundleName = mainfestPath;
+		string[] parts = mainfestPath.Split(new char[]
 		{
 			'_'
 		});
-		if (array.Length > 1)
+		if (parts.Length > 1)
 		{
-			if (text.Contains(".assetbundles"))
+			if (bundleName.Contains(".assetbundles"))
 			{
-				text = array[0] + ".assetbundles";
+				bundleName = parts[0] + ".assetbundles";
 			}
 			else
 			{
-				text = array[0];
+				bundleName = parts[0];
 			}
 		}
-		return text;
+		return bundleName;
 	}
 }

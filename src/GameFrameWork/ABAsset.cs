@@ -136,17 +136,17 @@ namespace GameFrameWork
             }
             // The three lists are copied and cleared before any callback runs, so callbacks can
             // queue new requests without changing this loop. The lists stay aligned by index.
-            Action<UnityEngine.Object, object>[] array = _actionBacks.ToArray();
+            Action<UnityEngine.Object, object>[] actionBacks = _actionBacks.ToArray();
             _actionBacks.Clear();
-            object[] array2 = _parms.ToArray();
+            object[] parms = _parms.ToArray();
             _parms.Clear();
-            string[] array3 = _assetNames.ToArray();
+            string[] assetNames = _assetNames.ToArray();
             _assetNames.Clear();
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < actionBacks.Length; i++)
             {
-                Action<UnityEngine.Object, object> action = array[i];
-                object parm = array2[i];
-                string name = array3[i];
+                Action<UnityEngine.Object, object> action = actionBacks[i];
+                object parm = parms[i];
+                string name = assetNames[i];
                 action(GetAssetByName(name), parm);
             }
         }
@@ -325,37 +325,37 @@ namespace GameFrameWork
             {
                 for (int i = 0; i < childList.Length; i++)
                 {
-                    string text = childList[i];
+                    string childPath = childList[i];
                     // A dependency that is no longer registered is skipped; the rest are still
                     // released.
-                    if (!AssetManager.HasAB(text))
+                    if (!AssetManager.HasAB(childPath))
                     {
                         continue;
                     }
-                    ABAsset aBAsset = AssetManager.GetAB(text);
-                    aBAsset.RemoveParent(_path);
-                    if (aBAsset.HasDependencies())
+                    ABAsset childAsset = AssetManager.GetAB(childPath);
+                    childAsset.RemoveParent(_path);
+                    if (childAsset.HasDependencies())
                     {
                         continue;
                     }
                     // The empty string makes the dependency destroy itself only when its cache is
                     // empty.
-                    aBAsset.Destory(string.Empty);
+                    childAsset.Destory(string.Empty);
                 }
                 childList = null;
             }
             // Keys are copied first because destroying a parent can change this map through
             // RemoveParent.
             string[] arrParm = _parentMap.Keys.ToArray();
-            foreach (string text3 in arrParm)
+            foreach (string parentPath in arrParm)
             {
-                if (!AssetManager.HasAB(text3))
+                if (!AssetManager.HasAB(parentPath))
                 {
                     continue;
                 }
-                ABAsset aBAsset3 = AssetManager.GetAB(text3);
-                aBAsset3.Destory(null);
-                aBAsset3 = null;
+                ABAsset parentAsset = AssetManager.GetAB(parentPath);
+                parentAsset.Destory(null);
+                parentAsset = null;
             }
             _parentMap.Clear();
         }

@@ -50,20 +50,20 @@ namespace GameFrameWork
 
 		public static string GetStreamFileReadPath(string filename)
 		{
-			string text;
+			string path;
 			if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor)
 			{
-				text = "file:///" + GetWWWStreamFilePath(filename);
+				path = "file:///" + GetWWWStreamFilePath(filename);
 			}
 			else if (Application.platform == RuntimePlatform.IPhonePlayer)
 			{
-				text = "file://" + Application.streamingAssetsPath + "/" + filename;
+				path = "file://" + Application.streamingAssetsPath + "/" + filename;
 			}
 			else
 			{
-				text = GetWWWStreamFilePath(filename);
+				path = GetWWWStreamFilePath(filename);
 			}
-			return text;
+			return path;
 		}
 	}
 }

@@ -9,7 +9,7 @@ public class KeyboardTest : MonoBehaviour {
 	public UIAnchor							inputAnchor;
 	private Vector3							oriV3 = new Vector3(0, 0, 0);
 	private float							height = 0;
-	private float							num = 0;
+	private float							frameCount = 0;
 	private LuaFunction luaF;
 	private float							lastHeight;
 	private int								textHeight = 0;
@@ -68,10 +68,10 @@ public class KeyboardTest : MonoBehaviour {
 
 	void Update ()
 	{
-        num += 1;
+        frameCount += 1;
 		// Counts frames and only does the work on every 10th frame, so the keyboard height is
 		// sampled at that rate.
-		if (num % 10 != 0)
+		if (frameCount % 10 != 0)
 		{
 			return;
 		}

@@ -54,7 +54,7 @@ public class SceneMove : MonoBehaviour
     private Vector3 cameraVelocity = Vector3.zero;
     public float smoothTime = 0.02f;
 
-    private bool flag = false;
+    private bool isPinchZoomed = false;
 
     public static bool isTouchTwo = false;
     void Start()
@@ -118,12 +118,12 @@ public class SceneMove : MonoBehaviour
                 // in) and pinching raises it.
                 if (enlargeState == 1 && fov >= minFov)
                 {
-                    flag = true;
+                    isPinchZoomed = true;
                     distance -= 0.1f;
                 }
                 else if (enlargeState == -1 && fov < maxFov)
                 {
-                    flag = true;
+                    isPinchZoomed = true;
                     distance += 0.1f;
                 }
                 oldPosition1 = newPosition1;
@@ -135,7 +135,7 @@ public class SceneMove : MonoBehaviour
             // With fewer than two touches, the pinch amount and flags reset.
             distance = 0;
             isTouchTwo = false;
-            flag = false;
+            isPinchZoomed = false;
         }
         #endregion
         #region 消息中心调用
@@ -146,7 +146,7 @@ public class SceneMove : MonoBehaviour
         {
             if (!isTouchTwo)
                 fov += Input.GetAxis("Mouse ScrollWheel") * sensitivity;
-            if (isTouchTwo && flag)
+            if (isTouchTwo && isPinchZoomed)
                 fov += distance;//滑动控制
             // Size is kept within 6..9.
             fov = Mathf.Clamp(fov, minFov, maxFov);

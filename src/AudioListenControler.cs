@@ -23,11 +23,9 @@ public class AudioListenControler : MonoBehaviour
         RaycastHit hitInfo;
         // Keeps this object at the ground point under the screen centre. It stays put when the ray
         // misses within 10000 units.
-        bool flag = bgBox.Raycast(ray, out hitInfo, 10000);
-        if (flag)
+        if (bgBox.Raycast(ray, out hitInfo, 10000))
         {
-            Vector3 v1 = ray.GetPoint(hitInfo.distance);
-            transform.position = v1;
+            transform.position = ray.GetPoint(hitInfo.distance);
         }
     }
 }

@@ -29,7 +29,7 @@ namespace GameFrameWork{
 		public static readonly string LZMA_NAME = "ABAsset.pkglzma";
 		public static readonly string PACKAGE_NAME = "ABAsset.pkg";
 		private Action _callBack;
-		private int _state = -1;
+		private int _state = STATE_NONE;
 		private int _tryCount = 0;
 		private List<DecompressPackageBigInfo> _copyList = new List<DecompressPackageBigInfo>();
 		private List<DecompressPackageBigInfo> _copyNowList = new List<DecompressPackageBigInfo>();

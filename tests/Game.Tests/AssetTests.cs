@@ -331,7 +331,6 @@ namespace Game.Tests
 		[Fact]
 		public void MulDecompressCallsAResourceCompleteOnceNoPendingPartNamesIt()
 		{
-			// Fault mended (MulDecompressUtil.cs:237): GetResLoadComplete never returned true.
 			System.Collections.ArrayList saved = MulDecompressUtil.loadList;
 			MulDecompressUtil.loadList = new System.Collections.ArrayList { "UI/city_0", "UI/map_1" };
 			try

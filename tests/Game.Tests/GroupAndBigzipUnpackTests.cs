@@ -119,7 +119,6 @@ log[#log + 1] = tostring(M.GetResLoadComplete('UI/Map'))");
 		[Fact]
 		public void QuittingWithAUtilAliveLogsNoError()
 		{
-			// Fault mended (MulDecompressUtil.cs:474): OnApplicationQuit called Thread.Abort, which throws on .NET.
 			Engine.NewWorld();
 			MulDecompressUtil.CreatUtil("Alive");
 			List<string> errors = new List<string>();

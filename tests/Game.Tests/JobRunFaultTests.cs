@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Faults a job run showed (issue 19): each through the classes the game uses.</summary>
+	/// <summary>Faults a job run showed, each through the classes the game uses.</summary>
 	public class JobRunFaultTests
 	{
 		// A grid under an anchor at the left edge of a 300-wide clipped scroll view, the parents HorizonGrid looks for.

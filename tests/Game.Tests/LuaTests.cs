@@ -223,7 +223,6 @@ return T.TimeToMMSS(125.9, ':'), T.CreatUtcServerTime(1.9, 2.9, 3.9) - T.CreatUt
 		[Fact]
 		public void OnResponseFromLuaGivesItsParseErrorFlag()
 		{
-			// Fault mended (Lua_GameFrameWork_MelneVel_SocketConnection.cs:62): the binder dropped OnResponse's bool.
 			StartLua(("Feed.lua", "return function(s) return GameFrameWork.SocketConnection.instance:OnResponse(s) end"));
 			LuaFunction feed = (LuaFunction)Run("Feed.lua");
 			// Twelve bytes without a frame marker are a parse error.
@@ -289,7 +288,6 @@ return FormulaRule.instance:formulaByString('atk*2+lv^2'), vars"));
 		[Fact]
 		public void LocalizedPlaceholdersTakeTheLuaValues()
 		{
-			// Fault mended (XLocalizationManager.cs:232): ParseText was given the LocationParmVO list and cast each to LuaTable.
 			StartLua(("Args.lua", "return { { '12' }, { 'Lv' } }"));
 			LuaTable args = (LuaTable)Run("Args.lua");
 			List<string> texts = new List<string>();

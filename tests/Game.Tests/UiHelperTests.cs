@@ -212,7 +212,6 @@ namespace Game.Tests
 		[Fact]
 		public void RichLabelMeasuresEachTextWithItsOwnSize()
 		{
-			// Fault mended (RichLabelManager.cs:115): the font and size of the first call were kept for every later one.
 			Engine.NewWorld();
 			new GameObject("UI Root");
 			int small = RichLabelManager.intance.GetTextWidth("width", 10, null);

@@ -457,7 +457,6 @@ namespace Game.Tests
 		[Fact]
 		public void HotUpdateGoesOnAfterAFailedFile()
 		{
-			// Fault mended (DownQueuest.cs:217): RequestError did not start the next queued download.
 			string world = Engine.NewWorld();
 			using Web web = new Web(world);
 			InstalledGame(world);
@@ -474,7 +473,6 @@ namespace Game.Tests
 		[Fact]
 		public void AStalledDownloadIsTriedThreeTimesTenSecondsEach()
 		{
-			// Fault mended (DownQueuest.cs:296): a retry kept the old stall time and failed again at once.
 			string world = Engine.NewWorld();
 			using Web web = new Web(world);
 			InstalledGame(world);

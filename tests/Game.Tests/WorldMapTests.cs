@@ -148,7 +148,6 @@ namespace Game.Tests
 		[Fact]
 		public void WonderPoolHoldsAsManyWondersAsAskedFor()
 		{
-			// Fault mended (WorldMapController.cs:148): the array had PoolAddStep slots whatever num was.
 			Engine.NewWorld();
 			GameObject atlas = NewAtlas("wonders");
 			WorldMapController map = NewController();

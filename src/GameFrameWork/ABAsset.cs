@@ -145,6 +145,10 @@ namespace GameFrameWork
             for (int i = 0; i < actionBacks.Length; i++)
             {
                 Action<UnityEngine.Object, object> action = actionBacks[i];
+                if (action == null)
+                {
+                    continue;
+                }
                 object parm = parms[i];
                 string name = assetNames[i];
                 action(GetAssetByName(name), parm);
@@ -215,8 +219,7 @@ namespace GameFrameWork
             {
                 _assets[name] = backAsset;
             }
-            // The callback gets the asset name as its second argument, not the caller's parm.
-            action(backAsset, name);
+            action(backAsset, parm);
         }
 
         internal UnityEngine.Object GetAssetByName(string name)

@@ -172,6 +172,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ALoadingBundleAnswersItsOtherRequestsWhenOneHasNoCallback()
+		{
+			NewGame();
+			AssetManager.LoadAllManifest(m => { });
+			GameObject login = null;
+			AssetManager.LoadAsset("UI/Login.prefab", null, null);
+			AssetManager.LoadAsset("UI/Login.prefab", (o, p) => login = o as GameObject, null);
+			Assert.True(Run(() => login != null));
+		}
+
+		[Fact]
+		public void TheAsyncAssetGetterHandsTheCallbackTheCallersParm()
+		{
+			NewGame();
+			AssetManager.LoadAllManifest(m => { });
+			Assert.NotNull(AssetManager.LoadAssetSync("UI/Login.prefab"));
+			ABAsset bundle = AssetManager.GetAB(Bundle("UI/Login.prefab"));
+			object parm = null;
+			new GameObject("Loader").AddComponent<ExtendAssetMono>().StartCoroutine(
+				bundle.GetAssetByNameAsync("assets/resourcesdata/ui/login.prefab", (o, p) => parm = p, "P"));
+			Assert.True(Run(() => parm != null));
+			Assert.Equal("P", parm);
+		}
+
+		[Fact]
 		public void LoadAssetsReportsAllDoneWhenOnePathIsNotInTheVersionFile()
 		{
 			NewGame();

@@ -335,7 +335,7 @@ namespace GameFrameWork
                 //正常的线程死循环
                 while (!_end) 
                 {
-                    if (_doVO == null || !_doVO.done || doComplete)
+                    if (doComplete || _doVO == null || !_doVO.done)
                     {
                         Thread.Sleep(100);
                     }

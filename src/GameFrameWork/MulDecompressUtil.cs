@@ -309,8 +309,8 @@ namespace GameFrameWork
             }
             yield return _doVO.www;
 
-            // A failed read is only logged; isDone is still true, so empty bytes reach the thread
-            // and its error ends the thread.
+            // A failed read is only logged; isDone is still true, so empty bytes reach the thread,
+            // which fails on them and skips the archive.
             if(_doVO.www != null && _doVO.www.error != null)
             {
                 LogManager.instance.LogWarning("StreamingAsset不存在：" + _doVO.filePath + "!!!!!!!!!!");
@@ -341,34 +341,44 @@ namespace GameFrameWork
                     }
                     else
                     {
-                        if (_doVO.childList != null)
+                        try
                         {
-                            _doVO.childList = new ArrayList();
+                            if (_doVO.childList != null)
+                            {
+                                _doVO.childList = new ArrayList();
+                            }
+                            byte[] bytes = LZCompresser.DecompressForByte(_doVO.bytes);
+                            #region test code
+                            _doVO.bytes = null;
+                            #endregion
+                            // Layout after decompression: a 4-byte length L, L bytes of serialized
+                            // CompressData[], then each bundle's bytes back to back in array order.
+                            // For example, with L = 100 the first bundle starts at offset 104.
+                            int configLen = BitConverter.ToInt32(bytes, 0);
+                            byte[] configBytes = new byte[configLen];
+                            Array.Copy(bytes, 4, configBytes, 0, configLen);
+                            int startIndex = 4 + configLen;
+                            CompressData[] infoArray = LZCompresser.BytesToObject(configBytes) as CompressData[];
+                            foreach (var item in infoArray)
+                            {
+                                string writePath = PathData.URL_UNCOMPRESS_ASSET + "/" + item.path + ".assetbundles";
+                                // The file is opened in append mode, so an existing file from an
+                                // earlier run gets the new bytes added after it.
+                                PersistentFileUtil.WriteFileStream(writePath, bytes, startIndex, item.byteLen);
+                                _doVO.resVOList.Add(item.resVO);
+                                startIndex += item.byteLen;
+                            }
+                            #region test code
+                            bytes = null;
+                            #endregion
                         }
-                        byte[] bytes = LZCompresser.DecompressForByte(_doVO.bytes);
-                        #region test code
-                        _doVO.bytes = null;
-                        #endregion
-                        // Layout after decompression: a 4-byte length L, L bytes of serialized
-                        // CompressData[], then each bundle's bytes back to back in array order.
-                        // For example, with L = 100 the first bundle starts at offset 104.
-                        int configLen = BitConverter.ToInt32(bytes, 0);
-                        byte[] configBytes = new byte[configLen];
-                        Array.Copy(bytes, 4, configBytes, 0, configLen);
-                        int startIndex = 4 + configLen;
-                        CompressData[] infoArray = LZCompresser.BytesToObject(configBytes) as CompressData[];
-                        foreach (var item in infoArray)
+                        catch (Exception e)
                         {
-                            string writePath = PathData.URL_UNCOMPRESS_ASSET + "/" + item.path + ".assetbundles";
-                            // The file is opened in append mode, so an existing file from an
-                            // earlier run gets the new bytes added after it.
-                            PersistentFileUtil.WriteFileStream(writePath, bytes, startIndex, item.byteLen);
-                            _doVO.resVOList.Add(item.resVO);
-                            startIndex += item.byteLen;
+                            // A missing or broken archive is logged and skipped, so the archives after it
+                            // are still unpacked.
+                            _doVO.error = e.Message;
+                            LogManager.instance.LogWarning("MulDecompressUtil:" + e.ToString() + ",errorVOPath:" + _doVO.oriPath);
                         }
-                        #region test code
-                        bytes = null;
-                        #endregion
                         // Setting this last ensures resVOList is complete before Update reads it.
                         doComplete = true;
                     }
@@ -381,8 +391,8 @@ namespace GameFrameWork
                 {
                     errorVOPath = "errorVOPath:" + _doVO.oriPath;
                 }
-                // Aborts on quit are expected and logged quietly; any other exception ends the
-                // thread, and the queue then stalls.
+                // Aborts on quit are expected and logged quietly; an archive's own failure is caught
+                // inside the loop, so only other exceptions end the thread.
                 if (e is System.Threading.ThreadAbortException && _isSelfStop)
                 {
                     LogManager.instance.LogNormal("系统结束 必抛的线程结束 异常 无需理会------MulDecompressUtil:" + e.ToString() + "," + errorVOPath);
@@ -423,10 +433,14 @@ namespace GameFrameWork
                         DecompressionAndWriteFileUtil.instance.AddResVOAndWriteFile(list[i]);
                     }
                 }
-                ////完成的列表
-                MulDecompressUtil.completeList.Add(_doVO.oriPath);
-                ////需要资源加载的列表
-                MulDecompressUtil.loadList.Remove(_doVO.oriPath);
+                // A failed archive leaves its path pending, so GetResLoadComplete does not report it.
+                if (_doVO.error == null)
+                {
+                    ////完成的列表
+                    MulDecompressUtil.completeList.Add(_doVO.oriPath);
+                    ////需要资源加载的列表
+                    MulDecompressUtil.loadList.Remove(_doVO.oriPath);
+                }
                 // The callback fires only when the last start-up path leaves gameList, and only
                 // the final part of a path carries it.
                 if (MulDecompressUtil.gameList.IndexOf(_doVO.oriPath) >= 0 && _doVO.callBack != null)
@@ -489,5 +503,6 @@ namespace GameFrameWork
         public WWW www;
         public bool done;
         public byte[] bytes;
+        public string error;
 	}
 }

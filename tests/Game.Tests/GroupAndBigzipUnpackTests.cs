@@ -94,7 +94,21 @@ D:Decompress('Login', function() log[#log + 1] = 'done' end,
 		public void StarDoFromLuaUnpacksABigzipRegistersItsBundleAndCallsBack()
 		{
 			NewGame();
-			// The archive as the packer makes it: int32 L, L bytes of CompressData[], the bundle bytes; then LZ4.
+			WriteMapArchive();
+
+			LuaFunction log = Lua(@"
+local M = GameFrameWork.MulDecompressUtil
+M.StarDo(function() log[#log + 1] = 'back ' .. tostring(M.GetResLoadComplete('UI/Map')) M.SecondDo() end)
+log[#log + 1] = tostring(M.GetResLoadComplete('UI/Map'))");
+			Assert.True(EngineLoop.RunUntil(() => ((string)log.call()).Contains("back")));
+			Assert.Equal("false back true", log.call());
+			Assert.Equal("MAP", File.ReadAllText(Path.Combine(_pers, "ABAsset/map.assetbundles")));
+			Assert.NotNull(GameVersion.instance.GetCurResVO("Assets/ResourcesData/UI/Map"));
+		}
+
+		// The archive Map_0.bigzip as the packer makes it: int32 L, L bytes of CompressData[], the bundle bytes; then LZ4.
+		private string WriteMapArchive()
+		{
 			ResVO map = GameVersion.instance.GetNeedCompressResVOByName("UI/Map")[0];
 			byte[] head = LZCompresser.ObjectToBytes(new[] { new CompressData { path = "map", byteLen = 3, resVO = map } });
 			MemoryStream raw = new MemoryStream();
@@ -105,15 +119,23 @@ D:Decompress('Login', function() log[#log + 1] = 'done' end,
 			Directory.CreateDirectory(dir);
 			File.WriteAllBytes(dir + "/Map_0.raw", raw.ToArray());
 			LZCompresser.CompressFile(dir + "/Map_0.raw", dir + "/Map_0.bigzip");
+			return dir;
+		}
 
-			LuaFunction log = Lua(@"
-local M = GameFrameWork.MulDecompressUtil
-M.StarDo(function() log[#log + 1] = 'back ' .. tostring(M.GetResLoadComplete('UI/Map')) M.SecondDo() end)
-log[#log + 1] = tostring(M.GetResLoadComplete('UI/Map'))");
-			Assert.True(EngineLoop.RunUntil(() => ((string)log.call()).Contains("back")));
-			Assert.Equal("false back true", log.call());
+		[Fact]
+		public void StarDoSkipsABrokenOrMissingArchiveUnpacksTheNextAndCallsBack()
+		{
+			NewGame();
+			Write(Path.Combine(Path.GetDirectoryName(_config), "Resources", "CompressConfig", "CompressConfig.txt"), "UI/Bag,0,0;UI/Login,0,0;UI/Map,0,0;");
+			// Bag_0.bigzip is not LZ4 data; Login_0.bigzip is not shipped.
+			File.WriteAllText(WriteMapArchive() + "/Bag_0.bigzip", "not an archive");
+			bool back = false;
+			MulDecompressUtil.StarDo(() => back = true);
+			Assert.True(EngineLoop.RunUntil(() => back));
 			Assert.Equal("MAP", File.ReadAllText(Path.Combine(_pers, "ABAsset/map.assetbundles")));
-			Assert.NotNull(GameVersion.instance.GetCurResVO("Assets/ResourcesData/UI/Map"));
+			Assert.True(MulDecompressUtil.GetResLoadComplete("UI/Map"));
+			Assert.False(MulDecompressUtil.GetResLoadComplete("UI/Bag"));
+			Assert.False(MulDecompressUtil.GetResLoadComplete("UI/Login"));
 		}
 
 		[Fact]

@@ -606,17 +606,15 @@ namespace GameFrameWork
                     else
                     {
                         // For a non-generic list a new slot gets a Hashtable (an ArrayList for an
-                        // array). Otherwise it gets an instance built by the element type's
-                        // parameterless constructor.
+                        // array). Otherwise it gets a new instance of the element type: an array
+                        // as long as the JSON item, or a default-constructed class or struct.
                         if (subType == null)
                         {
                             targetItem = value.AsArray != null ? new ArrayList() : new Hashtable();
                         }
                         else
                         {
-                            ConstructorInfo conInfo = subType.GetConstructor(Type.EmptyTypes);
-
-                            targetItem = conInfo.Invoke(null);
+                            targetItem = subType.IsArray ? Array.CreateInstance(subType.GetElementType(), value.AsArray.Count) : Activator.CreateInstance(subType);
                         }
 
                     }
@@ -643,8 +641,8 @@ namespace GameFrameWork
                 }
                 else
                 {
-                    // Element types other than Int32, Double, Boolean and Single get the raw text,
-                    // so the list must accept strings for them.
+                    // Element types other than Int32, Int64, Double, Boolean and Single get the raw
+                    // text, so the list must accept strings for them.
                     object converValue = value.Value;
 
                     if (subType != null)
@@ -654,6 +652,9 @@ namespace GameFrameWork
 
                             case "Int32":
                                 converValue = value.AsInt;
+                                break;
+                            case "Int64":
+                                converValue = Convert.ToInt64((string)value);
                                 break;
                             case "Double":
                                 converValue = value.AsDouble;

@@ -188,6 +188,38 @@ namespace Game.Tests
 			Assert.Equal((3000000002L, 4, "b"), (fromReply.uid, fromReply.lv, fromReply.name));
 		}
 
+		public struct PosVO
+		{
+			public int x;
+			public int y;
+		}
+
+		public class MarchVO
+		{
+			public List<long> ids = new List<long>();
+			public List<PosVO> path = new List<PosVO>();
+			public List<int[]> rows = new List<int[]>();
+		}
+
+		[Fact]
+		public void JsonArrayOfNumbersFillsAListOfLongs()
+		{
+			Engine.NewWorld();
+			MarchVO march = new MarchVO();
+			SamePropertyObjectUtil.CopyJsonValue(JSON.Parse("{\"ids\":[3000000001,2]}"), march);
+			Assert.Equal(new List<long> { 3000000001L, 2L }, march.ids);
+		}
+
+		[Fact]
+		public void JsonItemsPastAListsEndBecomeNewStructAndArrayElements()
+		{
+			Engine.NewWorld();
+			MarchVO march = new MarchVO();
+			SamePropertyObjectUtil.CopyJsonValue(JSON.Parse("{\"path\":[{\"x\":1,\"y\":2}],\"rows\":[[5,6]]}"), march);
+			Assert.Equal((1, 2), (march.path[0].x, march.path[0].y));
+			Assert.Equal(new[] { 5, 6 }, march.rows[0]);
+		}
+
 		[Fact]
 		public void LuaGetsRepliesAsTablesAndItsTablesGoBackAsRequestJson()
 		{

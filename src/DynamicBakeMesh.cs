@@ -262,8 +262,9 @@ public class DynamicBakeMesh : ThreadMonoBehavior
 			switch (_curWrapMode)
 			{
 				case WrapMode.Loop:
-					// Whole clip lengths are removed, so a large step still lands inside the clip.
-					while (_frameTimeCount >= _curClipMaxPlayTime)
+					// Whole clip lengths are removed, so a large step still lands inside the clip. A
+					// clip too short for one baked frame has no length to remove.
+					while (_curClipMaxPlayTime > 0 && _frameTimeCount >= _curClipMaxPlayTime)
 					{
 						_frameTimeCount -= _curClipMaxPlayTime;
 					}
@@ -522,7 +523,7 @@ public class DynamicBakeMesh : ThreadMonoBehavior
 				}
 				List<Quaternion> dirList = playDirList[clipName];
 
-				Vector3 forward = bakeAnimation.transform.InverseTransformDirection(kp.Value.forward);
+				Vector3 forward = kp.Value.forward;
 				// The key transform is turned to the sampled direction, and its resulting
 				// localRotation is what gets stored.
 				kp.Key.forward = forward;
@@ -541,7 +542,7 @@ public class DynamicBakeMesh : ThreadMonoBehavior
 	/// </summary>
 	private void BindBones(string animationName, DictionaryKTransVTrans bindBoneNode, Dictionary<Transform, Dictionary<string, List<Vector3>>> bindBonePos, Dictionary<Transform, Dictionary<string, List<Quaternion>>> bindBoneDir)
 	{
-		if (bindBoneNode.Count <= 0)
+		if (bindBoneNode.Count <= 0 || !_bindBonePosCache.ContainsKey(animationName))
 		{
 			return;
 		}
@@ -553,6 +554,12 @@ public class DynamicBakeMesh : ThreadMonoBehavior
 		{
 
 			string key = kp.Key.name;
+			// A bone with no samples (outside the animated hierarchy, or bound only after an earlier
+			// instance of this name baked the clips) keeps its own pose.
+			if (!dirCache.ContainsKey(key))
+			{
+				continue;
+			}
 
 			Dictionary<string, List<Vector3>> pos = dirCache[key];
 			bindBonePos.Add(kp.Key, pos);

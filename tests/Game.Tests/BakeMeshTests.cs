@@ -11,12 +11,21 @@ namespace Game.Tests
 	/// <summary>DynamicBakeMesh and the one worker thread of ThreadMonoBehavior (G4 J14, J15).</summary>
 	public class BakeMeshTests : IDisposable
 	{
-		// An army whose Animation has a 3 s looping "stand", a 2 s "attack" and a "blink" too short for one mesh, baked at one mesh a second
+		// An army whose Animation has a 3 s looping "stand", a 2 s "attack" and a "blink" and looping "flap" too short for one mesh, baked at one mesh a second
 		private const string ARMY = @"{""name"": ""army"",
 	""components"": [
-		{""type"": ""Animation"", ""fields"": {""_clips"": [{""name"": ""stand"", ""length"": 3, ""wrapMode"": ""Loop""}, {""name"": ""attack"", ""length"": 2, ""wrapMode"": ""Once""}, {""name"": ""blink"", ""length"": 0.5}]}},
+		{""type"": ""Animation"", ""fields"": {""_clips"": [{""name"": ""stand"", ""length"": 3, ""wrapMode"": ""Loop""}, {""name"": ""attack"", ""length"": 2, ""wrapMode"": ""Once""}, {""name"": ""blink"", ""length"": 0.5}, {""name"": ""flap"", ""length"": 0.5, ""wrapMode"": ""Loop""}]}},
 		{""type"": ""DynamicBakeMesh"", ""fields"": {""curAnimationName"": ""tdataArmy"", ""bakeOneFrameTime"": 1}}],
 	""children"": [{""name"": ""body"", ""components"": [{""type"": ""SkinnedMeshRenderer"", ""fields"": {""_materials"": [{""name"": ""armyMat""}]}}]}]}";
+
+		// The same army turned a quarter round, with a flag that follows its hand, which is turned a quarter round on the army
+		private const string FLAG_ARMY = @"{""name"": ""flagArmy"", ""rotation"": [0, 90, 0],
+	""components"": [
+		{""type"": ""Animation"", ""fields"": {""_clips"": [{""name"": ""stand"", ""length"": 3, ""wrapMode"": ""Loop""}]}},
+		{""type"": ""DynamicBakeMesh"", ""fields"": {""curAnimationName"": ""tdataArmy"", ""bakeOneFrameTime"": 1,
+			""_bindBoneNode"": {""keys"": [{""$ref"": ""flag""}], ""values"": [{""$ref"": ""hand""}]}}}],
+	""children"": [{""name"": ""body"", ""components"": [{""type"": ""SkinnedMeshRenderer"", ""fields"": {""_materials"": [{""name"": ""armyMat""}]}}]},
+		{""name"": ""hand"", ""rotation"": [0, 90, 0]}, {""name"": ""flag""}]}";
 
 		private static readonly FieldInfo ThreadField = typeof(ThreadMonoBehavior).GetField("_thread", BindingFlags.NonPublic | BindingFlags.Static);
 
@@ -32,6 +41,7 @@ namespace Game.Tests
 			string root = Engine.NewWorld();
 			Directory.CreateDirectory(Path.Combine(root, "Data", "Resources", "tdata"));
 			File.WriteAllText(Path.Combine(root, "Data", "Resources", "tdata", "army.prefab"), ARMY);
+			File.WriteAllText(Path.Combine(root, "Data", "Resources", "tdata", "flagArmy.prefab"), FLAG_ARMY);
 		}
 
 		public void Dispose()
@@ -48,9 +58,9 @@ namespace Game.Tests
 			Assert.True(old == null || old.Join(5000));
 		}
 
-		private static GameObject NewArmy()
+		private static GameObject NewArmy(string prefab = "tdata/army")
 		{
-			return (GameObject)UnityEngine.Object.Instantiate(Resources.Load("tdata/army"));
+			return (GameObject)UnityEngine.Object.Instantiate(Resources.Load(prefab));
 		}
 
 		private static Mesh Shown(GameObject army)
@@ -150,6 +160,36 @@ namespace Game.Tests
 				Application.logMessageReceivedThreaded -= hook;
 				GameFrameWork.LogManager.instance.OpenAllLog = false;
 			}
+		}
+
+		[Fact]
+		public void ALoopingClipTooShortForOneMeshLeavesTheWorkerRunning()
+		{
+			GameObject[] armies = ArmiesWithAWorker();
+			Thread worker = Worker;
+			// A worker stuck in an update fails the test instead of keeping the test run alive.
+			worker.IsBackground = true;
+			armies[1].GetComponent<DynamicBakeMesh>().ChangeMotion("flap", true);
+			Assert.True(Pump(() => Shown(armies[0]) != null && Shown(armies[0]).name == "BakedFrame1"));
+			Assert.Same(worker, Worker);
+		}
+
+		[Fact]
+		public void BoundFlagTakesItsHandsTurnOnATurnedArmy()
+		{
+			GameObject army = NewArmy("tdata/flagArmy");
+			ThreadMonoBehavior.StaticUpdate();
+			Assert.Equal(0, Quaternion.Angle(army.transform.Find("hand").localRotation, army.transform.Find("flag").localRotation), 1);
+		}
+
+		[Fact]
+		public void ArmyWithABoundFlagStartsAfterOneOfTheSameNameWithout()
+		{
+			NewArmy();
+			GameObject flagged = NewArmy("tdata/flagArmy");
+			ThreadMonoBehavior.StaticUpdate();
+			MeshFilter shown = flagged.GetComponentInChildren<MeshFilter>();
+			Assert.Equal("BakedFrame0", shown != null ? shown.sharedMesh.name : null);
 		}
 	}
 }
